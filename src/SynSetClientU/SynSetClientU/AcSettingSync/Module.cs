@@ -24,9 +24,9 @@ namespace AcSettingSync
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static uint __exit_list_size_app_domain;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static delegate*<void>* __onexitbegin_app_domain;
+    internal static void** __onexitbegin_app_domain;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static delegate*<void>* __onexitend_app_domain;
+    internal static void** __onexitend_app_domain;
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static void* LockHandle;
     [System.Runtime.CompilerServices.FixedAddressValueType]
@@ -54,13 +54,6 @@ namespace AcSettingSync
     [System.Security.SecurityCritical]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     public static extern void* EncodePointer(void* Ptr);
-
-    /// <summary>This method initializes the C runtime startup code
-    /// for the CLR target.</summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    [System.STAThread()]
-    internal static extern uint _wWinMainCRTStartup();
 
     [System.Runtime.InteropServices.DllImport("__unmanaged", EntryPoint = "__unmanaged", 
         SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
@@ -264,7 +257,7 @@ namespace AcSettingSync
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern char* StringGetBuffer(ATL.ba /* ATL::CSimpleStringT<System::Char16,0>*/* p0, int p1);
 
-    [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
+    [System.Runtime.InteropServices.DllImport("unmangled_dll", EntryPoint = "StringAssignText", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern ATL.az* StringAssign(ATL.az* p0, char* p1);
 
@@ -512,19 +505,6 @@ namespace AcSettingSync
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern char* DataSyncSourceGetPath(AcDataSyncSource* p0);
-
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool ItemSettingIsEnabled(AcDataSyncItemSetting* p0);
-
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern dm* SettingGetItems(AcDataSyncSetting* p0);
-
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static extern bool SettingImpLoad(AcDataSyncSettingImp* p0, char* p1);
 
@@ -606,26 +586,17 @@ namespace AcSettingSync
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     internal static extern AcDataSyncSourceImp* GetSourceImp(AcDataSyncSource* p0);
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern dp* ItemSettingGetSources(AcDataSyncItemSetting* p0);
-
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void AcStringDestruct(AcString* p0);
 
-    [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
+    [System.Runtime.InteropServices.DllImport("unmangled_dll", EntryPoint = "AcStringAssignText", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern AcString* AcStringAssign(AcString* p0, char* p1);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     internal static extern AcDataSyncItemSettingImp* GetItemSettingImp(AcDataSyncItemSetting* p0);
-
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool ItemSettingIsSelected(AcDataSyncItemSetting* p0);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -652,14 +623,6 @@ namespace AcSettingSync
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     internal static extern AcDataSyncSettingImp* GetSettingImp(AcDataSyncSetting* p0);
-
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern void SettingDestruct(AcDataSyncSetting* p0);
-
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern AcDataSyncSetting* SettingConstruct(AcDataSyncSetting* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -762,10 +725,6 @@ namespace AcSettingSync
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern char* AcStringGetPointer(AcString* p0);
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern char* ItemSettingGetId(AcDataSyncItemSetting* p0);
-
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void StringArraySetAtGrow(CStringArray* p0, int p1, char* p2);
@@ -799,11 +758,6 @@ namespace AcSettingSync
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern uint GetProductSpecificFilePath(char* p0, char* p1, uint p2);
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool LogOpen(DataSyncLog* p0, char* p1);
-
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern int CopyFileW(char* p0, char* p1, int p2);
@@ -836,19 +790,9 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static extern bool FileInfoImpSetName(AcDataSyncFileInfoImp* p0, char* p1);
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool SettingLoad(AcDataSyncSetting* p0, char* p1);
-
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern int ParseIntegerAt(ATL.az* p0, int p1, int* p2);
-
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool LogClose(DataSyncLog* p0);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -857,14 +801,6 @@ namespace AcSettingSync
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     internal static extern AcDataSyncFileInfoImp* FileInfoImpConstruct(AcDataSyncFileInfoImp* p0);
-
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern void LogDestruct(DataSyncLog* p0);
-
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
-            | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern DataSyncLog* LogConstruct(DataSyncLog* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -2410,12 +2346,12 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool SynchronizerReset(AcDataSynchronizer* synchronizer)
     {
-        AcDataSyncSetting* setting = *(AcDataSyncSetting**)((byte*)synchronizer + 8);
+        AcDataSyncSetting* setting = *(AcDataSyncSetting**)((byte*)synchronizer + 40);
         if (setting != null)
         {
             SettingDestruct(setting);
             delete((void*)setting);
-            *(AcDataSyncSetting**)((byte*)synchronizer + 8) = null;
+            *(AcDataSyncSetting**)((byte*)synchronizer + 40) = null;
         }
         StringEmpty((ATL.ba*)((byte*)synchronizer + 12));
         StringEmpty((ATL.ba*)((byte*)synchronizer + 16));
@@ -2714,7 +2650,7 @@ namespace AcSettingSync
     {
         if (nIndex >= 0 && nIndex < *(int*)((byte*)array + 8))
         {
-            return (ATL.az*)(*(byte**)((byte*)array + 4) + nIndex * 4);
+            return (ATL.az*)(*(byte**)((byte*)array + 16) + nIndex * 4);
         }
         AfxThrowInvalidArgException();
         return null;
@@ -3374,7 +3310,7 @@ namespace AcSettingSync
     }
 
     [System.Security.SecurityCritical]
-    internal static int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
+    internal static int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, void*** __ponexitend_e, void*** __ponexitbegin_e)
     {
         delegate*<void> registered = null;
         if (func == null)
@@ -3387,8 +3323,8 @@ namespace AcSettingSync
             {
                 try
                 {
-                    delegate*<void>* begin = (delegate*<void>*)DecodePointer(*__ponexitbegin_e);
-                    delegate*<void>* end = (delegate*<void>*)DecodePointer(*__ponexitend_e);
+                    void** begin = (void**)DecodePointer(*__ponexitbegin_e);
+                    void** end = (void**)DecodePointer(*__ponexitend_e);
                     int usedBytes = (int)((byte*)end - (byte*)begin);
                     if (*__pexit_list_size - 1u < (uint)usedBytes >> 2)
                     {
@@ -3397,24 +3333,24 @@ namespace AcSettingSync
                             uint currentBytes = *__pexit_list_size * 4;
                             uint increment = currentBytes < 2048u ? currentBytes : 2048u;
                             System.IntPtr reallocated = System.Runtime.InteropServices.Marshal.ReAllocHGlobal(new System.IntPtr((void*)begin), new System.IntPtr((int)(currentBytes + increment)));
-                            end = (delegate*<void>*)((byte*)reallocated.ToPointer() + usedBytes);
-                            begin = (delegate*<void>*)reallocated.ToPointer();
+                            end = (void**)((byte*)reallocated.ToPointer() + usedBytes);
+                            begin = (void**)reallocated.ToPointer();
                             uint size = *__pexit_list_size;
                             *__pexit_list_size = size + (512u < size ? 512u : size);
                         }
                         catch (System.OutOfMemoryException)
                         {
                             System.IntPtr reallocated = System.Runtime.InteropServices.Marshal.ReAllocHGlobal(new System.IntPtr((void*)begin), new System.IntPtr((int)(*__pexit_list_size * 4 + 8)));
-                            end = (delegate*<void>*)((byte*)reallocated.ToPointer() + ((byte*)end - (byte*)begin));
-                            begin = (delegate*<void>*)reallocated.ToPointer();
+                            end = (void**)((byte*)reallocated.ToPointer() + ((byte*)end - (byte*)begin));
+                            begin = (void**)reallocated.ToPointer();
                             *__pexit_list_size = *__pexit_list_size + 4;
                         }
                     }
-                    *end = func;
+                    *end = (void*)func;
                     end++;
                     registered = func;
-                    *__ponexitbegin_e = (delegate*<void>*)EncodePointer((void*)begin);
-                    *__ponexitend_e = (delegate*<void>*)EncodePointer((void*)end);
+                    *__ponexitbegin_e = (void**)EncodePointer((void*)begin);
+                    *__ponexitend_e = (void**)EncodePointer((void*)end);
                 }
                 catch (System.OutOfMemoryException)
                 {
@@ -3440,7 +3376,7 @@ namespace AcSettingSync
         if (InitializeLock())
         {
             System.IntPtr list = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-            xg = (delegate*<void>*)EncodePointer(list.ToPointer());
+            xg = (void**)EncodePointer(list.ToPointer());
             xh = xg;
             xf = 32u;
             result = 1;
@@ -3455,7 +3391,7 @@ namespace AcSettingSync
         if (InitializeLock())
         {
             System.IntPtr list = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(list.ToPointer());
+            __onexitbegin_app_domain = (void**)EncodePointer(list.ToPointer());
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32u;
         }

@@ -1,0 +1,433 @@
+#pragma warning disable 1591
+
+namespace AcSettingSync
+{
+
+    /// <summary>DataSyncController, DataSyncManagerProxy and AdDataSyncProvider.</summary>
+    internal sealed unsafe partial class Module1
+    {
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static DataSyncController* op;
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static DataSyncManagerProxy* pn;
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static AdDataSyncProvider* qu;
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static AcWebServicesUIObserver* WebServicesObserver;
+
+    internal static readonly char* ACAD_SYNC_PROVIDER_ID = (char*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni("AutoCAD360").ToPointer();
+    internal static readonly char* qr = (char*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni("AutoCAD/Settings/").ToPointer();
+
+    internal static readonly ObserverFunction[] ObserverFunctions = { ObserverOnLogin, ObserverOnLogout, ObserverOnLoginCanceled, ObserverOnUserChanged };
+
+    internal static DataSyncController* ain(DataSyncController* controller)
+    {
+        *(AdDataSyncProvider**)controller = null;
+        *(AcDataSynchronizer**)((byte*)controller + 8) = null;
+        DataSyncProviderReactor* reactor = (DataSyncProviderReactor*)@new(12u);
+        *(AcDataSynchronizer**)((byte*)reactor + 4) = null;
+        *(DataSyncProviderReactor**)((byte*)controller + 16) = reactor;
+        *(int*)((byte*)controller + 24) = 0;
+        *(int*)((byte*)controller + 28) = 0;
+        *(int*)((byte*)controller + 32) = 60000;
+        *(dn**)((byte*)controller + 36) = AcStringArrayConstruct((dn*)@new(16u));
+        *(dn**)((byte*)controller + 44) = AcStringArrayConstruct((dn*)@new(16u));
+        return controller;
+    }
+
+    internal static void aio(DataSyncController* controller)
+    {
+        ajr(controller);
+        AcDataSynchronizer* synchronizer = akg(controller);
+        if (synchronizer != null)
+        {
+            SynchronizerDestruct(synchronizer);
+            delete((void*)synchronizer);
+        }
+        DataSyncProviderReactor* reactor = *(DataSyncProviderReactor**)((byte*)controller + 16);
+        AdDataSyncProvider* provider = *(AdDataSyncProvider**)controller;
+        if (provider != null)
+        {
+            cm* reactors = (cm*)((byte*)provider + 48);
+            for (int index = *(int*)((byte*)reactors + 8) - 1; index >= 0; index--)
+            {
+                if (*(*(DataSyncProviderReactor***)reactors + index) == reactor)
+                {
+                    ReactorArrayRemoveAt(reactors, index);
+                }
+            }
+        }
+        delete((void*)reactor);
+        AcStringArrayDestruct(*(dn**)((byte*)controller + 36));
+        AcStringArrayDestruct(*(dn**)((byte*)controller + 44));
+    }
+
+    internal static AcDataSynchronizer* akg(DataSyncController* controller)
+    {
+        return *(AcDataSynchronizer**)((byte*)controller + 8);
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool ajq(DataSyncController* controller)
+    {
+        if (*((byte*)controller + 27) != 0)
+        {
+            return true;
+        }
+        AdDataSyncProvider* provider = ControllerGetProvider(controller);
+        if (!ProviderInitialize(provider) || !ProviderStartService(provider))
+        {
+            return false;
+        }
+        if (WebServicesObserver == null)
+        {
+            void** functions = (void**)@new(32u);
+            for (int index = 0; index < 4; index++)
+            {
+                functions[index] = System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(ObserverFunctions[index]).ToPointer();
+            }
+            WebServicesObserver = (AcWebServicesUIObserver*)@new(8u);
+            *(void***)WebServicesObserver = functions;
+        }
+        WebServicesUIAddObserver(GetWebServicesUIManager(), (Autodesk.WebServicesUI.IWebServicesUIObserver*)WebServicesObserver);
+        if (akg(controller) == null)
+        {
+            AcDataSynchronizer* synchronizer = SynchronizerConstruct((AcDataSynchronizer*)@new(48u));
+            *(AcDataSynchronizer**)((byte*)controller + 8) = synchronizer;
+            *(AcDataSynchronizer**)(*(byte**)((byte*)controller + 16) + 4) = synchronizer;
+        }
+        *((byte*)controller + 27) = 1;
+        return true;
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool ajr(DataSyncController* controller)
+    {
+        if (*((byte*)controller + 27) == 0)
+        {
+            return false;
+        }
+        WebServicesUIRemoveObserver(GetWebServicesUIManager(), (Autodesk.WebServicesUI.IWebServicesUIObserver*)WebServicesObserver);
+        *((byte*)controller + 27) = 0;
+        return true;
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool ajs(DataSyncController* controller)
+    {
+        ajr(controller);
+        return ajq(controller);
+    }
+
+    /// <summary>Gives the provider the controller's reactor (the reactors are an AcArray of
+    /// pointers, as the items are).</summary>
+    internal static void ajj(DataSyncController* controller, IAcDataSyncProvider* provider)
+    {
+        DataSyncProviderReactor* reactor = *(DataSyncProviderReactor**)((byte*)controller + 16);
+        dm* reactors = (dm*)((byte*)provider + 48);
+        ahg(reactors, ItemSettingArrayCount(reactors), (AcDataSyncItemSetting**)&reactor);
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool air(DataSyncController* controller)
+    {
+        return *((byte*)controller + 27) != 0;
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool ais(DataSyncController* controller)
+    {
+        return ProviderIsLoggedIn(ControllerGetProvider(controller));
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool ait(DataSyncController* controller)
+    {
+        Autodesk.SyncServices.SyncManager* manager = GetSyncManager();
+        return manager != null && SyncManagerIsConnected(manager);
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool aix(DataSyncController* controller)
+    {
+        return *((byte*)controller + 24) != 0;
+    }
+
+    internal static void aju(DataSyncController* controller, char* pszSettingId)
+    {
+        dn* pending = *(dn**)((byte*)controller + 36);
+        if (pszSettingId == null || *pszSettingId == '\0' || AcStringArrayFind(pending, pszSettingId) >= 0)
+        {
+            return;
+        }
+        AcString id;
+        AcStringConstruct(&id);
+        try
+        {
+            AcStringAssign(&id, pszSettingId);
+            AcStringArrayAdd(pending, &id);
+        }
+        finally
+        {
+            AcStringDestruct(&id);
+        }
+        if (*(int*)((byte*)controller + 28) == 0)
+        {
+            *(int*)((byte*)controller + 28) = (int)GetTickCount();
+        }
+    }
+
+    internal static void ajw(DataSyncController* controller, char* pszSettingId)
+    {
+        dn* pending = *(dn**)((byte*)controller + 36);
+        int index = pszSettingId == null ? -1 : AcStringArrayFind(pending, pszSettingId);
+        if (index >= 0)
+        {
+            AcStringArrayRemoveAt(pending, index);
+            if (*(int*)((byte*)pending + 8) == 0)
+            {
+                *(int*)((byte*)controller + 28) = 0;
+            }
+        }
+    }
+
+    /// <summary>Whether the setting is pending; with no id, whether any is.</summary>
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool aiv(DataSyncController* controller, char* pszSettingId)
+    {
+        dn* pending = *(dn**)((byte*)controller + 36);
+        if (pszSettingId == null)
+        {
+            return *(int*)((byte*)pending + 8) > 0;
+        }
+        return AcStringArrayFind(pending, pszSettingId) >= 0;
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool ajh(DataSyncController* controller, ATL.az* sId)
+    {
+        dn* registered = *(dn**)((byte*)controller + 44);
+        if (AcStringArrayFind(registered, StringGetString((ATL.ba*)sId)) < 0)
+        {
+            AcString id;
+            AcStringConstruct(&id, sId);
+            try
+            {
+                AcStringArrayAdd(registered, &id);
+            }
+            finally
+            {
+                AcStringDestruct(&id);
+            }
+        }
+        return true;
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool aji(DataSyncController* controller, ATL.az* sId)
+    {
+        dn* registered = *(dn**)((byte*)controller + 44);
+        int index = AcStringArrayFind(registered, StringGetString((ATL.ba*)sId));
+        if (index < 0)
+        {
+            return false;
+        }
+        AcStringArrayRemoveAt(registered, index);
+        return true;
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool aiu(DataSyncController* controller, char* pszSettingId)
+    {
+        return AcStringArrayFind(*(dn**)((byte*)controller + 44), pszSettingId) >= 0 && !aiv(controller, pszSettingId);
+    }
+
+    /// <summary>Idle processing: uploads the pending settings once the interval has passed,
+    /// and passes on a change of the sync status.</summary>
+    internal static void ajx(DataSyncController* controller)
+    {
+        int since = *(int*)((byte*)controller + 28);
+        if (since != 0 && (uint)((int)GetTickCount() - since) >= (uint)*(int*)((byte*)controller + 32))
+        {
+            dn* pending = *(dn**)((byte*)controller + 36);
+            for (int index = 0; index < *(int*)((byte*)pending + 8); index++)
+            {
+                ControllerUploadSettings(controller, AcStringGetPointer((AcString*)(*(byte**)pending + index * 8)), true);
+            }
+            *(int*)((byte*)pending + 8) = 0;
+            *(int*)((byte*)controller + 28) = 0;
+        }
+        AdDataSyncProvider* provider = *(AdDataSyncProvider**)controller;
+        Autodesk.SyncServices.SyncManager* manager = GetSyncManager();
+        Autodesk.SyncServices.Global.SynchronizationStatus status;
+        if (provider != null && manager != null && SyncManagerGetStatus(manager, StringGetString((ATL.ba*)((byte*)provider + 16)), &status) && *((byte*)provider + 44) != (byte)status)
+        {
+            *((byte*)provider + 44) = (byte)status;
+            ProviderOnStatusChanged(provider, (AcDataSync.SyncStatus)status);
+        }
+    }
+
+    internal static dn* AcStringArrayConstruct(dn* array)
+    {
+        *(void**)array = null;
+        *(long*)((byte*)array + 8) = 0L;
+        return array;
+    }
+
+    internal static void AcStringArrayDestruct(dn* array)
+    {
+        AcString* data = *(AcString**)array;
+        for (int index = 0; index < *(int*)((byte*)array + 12); index++)
+        {
+            AcStringDestruct(data + index);
+        }
+        AcHeapRelease(data);
+        delete((void*)array);
+    }
+
+    internal static int AcStringArrayFind(dn* array, char* pszText)
+    {
+        for (int index = 0; index < *(int*)((byte*)array + 8); index++)
+        {
+            if (lstrcmpW(AcStringGetPointer(*(AcString**)array + index), pszText) == 0)
+            {
+                return index;
+            }
+        }
+        return -1;
+    }
+
+    internal static void AcStringArrayRemoveAt(dn* array, int index)
+    {
+        AcString* data = *(AcString**)array;
+        int count = *(int*)((byte*)array + 8) - 1;
+        for (; index < count; index++)
+        {
+            AcStringAssign(data + index, data + index + 1);
+        }
+        *(int*)((byte*)array + 8) = count;
+    }
+
+    internal static DataSyncManagerProxy* aly(DataSyncManagerProxy* proxy)
+    {
+        *(long*)proxy = 0L;
+        *(long*)((byte*)proxy + 8) = 0L;
+        *(long*)((byte*)proxy + 16) = 0L;
+        *(int*)((byte*)proxy + 24) = 0;
+        return proxy;
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool amf(DataSyncManagerProxy* proxy)
+    {
+        dn* registered = *(dn**)((byte*)GetController() + 44);
+        CStringArray* settingIds = StringArrayConstruct((CStringArray*)@new(24u));
+        try
+        {
+            for (int index = 0; index < *(int*)((byte*)registered + 8); index++)
+            {
+                StringArraySetAtGrow(settingIds, index, AcStringGetPointer(*(AcString**)registered + index));
+            }
+            return ProxySendSettingIds(proxy, settingIds);
+        }
+        finally
+        {
+            StringArrayDestruct(settingIds);
+            delete((void*)settingIds);
+        }
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool anf(DataSyncManagerProxy* proxy)
+    {
+        return ControllerDownloadSettings(GetController(), null);
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool ang(DataSyncManagerProxy* proxy)
+    {
+        ProxyNotifyRefresh(proxy);
+        return true;
+    }
+
+    internal static int ant(DataSyncManagerProxy* proxy, uint message, CStringArray* settingIds)
+    {
+        HWND__* window = *(HWND__**)((byte*)proxy + 4);
+        if (window == null || IsWindow(window) == 0)
+        {
+            return 0;
+        }
+        int count = *(int*)((byte*)settingIds + 8);
+        for (int index = 0; index < count; index++)
+        {
+            SendMessageW(window, message, 0u, *(int*)StringArrayGetAt(settingIds, index));
+        }
+        return count;
+    }
+
+    internal static AdDataSyncProvider* aoe(AdDataSyncProvider* provider)
+    {
+        *(void**)provider = null;
+        *(int*)((byte*)provider + 4) = 0;
+        for (int offset = 8; offset <= 40; offset += 4)
+        {
+            StringConstruct((ATL.az*)((byte*)provider + offset));
+        }
+        *(int*)((byte*)provider + 44) = 0;
+        *(void**)((byte*)provider + 48) = null;
+        *(long*)((byte*)provider + 56) = 0L;
+        return provider;
+    }
+
+    /// <summary>The local folder: the root folder of the sync service and the user's folder.</summary>
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool api(AdDataSyncProvider* provider, ATL.az* sFolder)
+    {
+        ATL.az* root = ProviderGetRootFolder(provider);
+        ATL.az* userFolder = (ATL.az*)((byte*)provider + 32);
+        if (StringIsEmpty((ATL.ba*)root) || StringIsEmpty((ATL.ba*)userFolder))
+        {
+            return false;
+        }
+        char* buffer = StringGetBuffer((ATL.ba*)sFolder, StringGetLength((ATL.ba*)root) + StringGetLength((ATL.ba*)userFolder) + 1);
+        lstrcpyW(buffer, StringGetString((ATL.ba*)root));
+        PathAppendW(buffer, StringGetString((ATL.ba*)userFolder));
+        StringReleaseBuffer((ATL.ba*)sFolder, -1);
+        return true;
+    }
+
+    internal static void apn(AdDataSyncProvider* provider)
+    {
+        Autodesk.WebServices.WebServicesManager* manager = GetWebServicesManager();
+        if (manager == null)
+        {
+            return;
+        }
+        ATL.az upi;
+        StringConstruct(&upi);
+        try
+        {
+            WebServicesGetUserId(manager, StringGetBuffer((ATL.ba*)&upi, 260), 260);
+            StringReleaseBuffer((ATL.ba*)&upi, -1);
+            ProviderSetUser(provider, &upi);
+        }
+        finally
+        {
+            StringDestruct(&upi);
+        }
+    }
+
+    internal static void app(AdDataSyncProvider* provider, AcDataSyncProviderReactor.SyncProviderEvent providerEvent)
+    {
+        cm* reactors = (cm*)((byte*)provider + 48);
+        for (int index = 0; index < *(int*)((byte*)reactors + 8); index++)
+        {
+            ReactorOnProviderEvent(*(*(DataSyncProviderReactor***)reactors + index), providerEvent);
+        }
+    }
+
+    }
+}
+
+#pragma warning restore 1591
