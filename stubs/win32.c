@@ -395,3 +395,9 @@ int32_t WndDefault(void *wnd)
     window_t *window = find_window(hwnd);
     return window != NULL ? DefWindowProcW(hwnd, window->message, window->wparam, window->lparam) : 0;
 }
+
+/* The CRT's exit-time cleanup that does not end the process. */
+void _cexit(void)
+{
+    fflush(NULL);
+}

@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using AcSettingSync;
+using Xunit;
+
+namespace SynSetClientU.Tests
+{
+    public unsafe class ModuleTests
+    {
+        private static readonly List<string> Calls = new List<string>();
+
+        private static void First() => Calls.Add("first");
+
+        private static void Next() => Calls.Add("next");
+
+        private static void Last() => Calls.Add("last");
+
+        /// <summary>Ends the default domain as the last domain's unload does, and starts the module again.</summary>
+        private static void Restart()
+        {
+            Module1.arg();
+            Assert.True(Module1.NeedsNativeInitialization());
+            AcSettingSync.d.LanguageSupport support;
+            Module1.LanguageSupportConstruct(&support);
+            Module1.Initialize(&support);
+            Module1.LanguageSupportDestruct(&support);
+            Assert.False(Module1.NeedsNativeInitialization());
+            Calls.Clear();
+        }
+
+        [Fact]
+        public void ExitHandlersRunOnceAtTheEndLastRegisteredFirst()
+        {
+            Restart();
+            new Session().Run();
+            Module1._atexit_m(&First);
+            Module1._atexit_m(&Last);
+            Assert.True(Module1.pn != null);
+            Module1.arg();
+            Module1.arg();
+            Assert.Equal(new[] { "last", "first" }, Calls);
+            Assert.True(Module1.pn == null && Module1.qu == null);
+        }
+
+        [Fact]
+        public void ExitListGrowsPastItsFirstSize()
+        {
+            Restart();
+            Module1._atexit_m(&First);
+            for (int index = 0; index < 40; index++)
+            {
+                Assert.Equal(0, Module1._atexit_m(&Next));
+            }
+            Module1._atexit_m(&Last);
+            Module1.arg();
+            Assert.Equal(42, Calls.Count);
+            Assert.Equal("last", Calls[0]);
+            Assert.Equal("first", Calls[41]);
+        }
+    }
+}
