@@ -118,7 +118,7 @@ namespace AutoCAD
                     continue;
                 }
                 string argument = null;
-                bool hasNext = index + 1 < words.Count && !Commands.ContainsKey(words[index + 1]);
+                bool hasNext = index + 1 < words.Count && !Commands.ContainsKey(words[index + 1]) && (command.Argument != 'n' || int.TryParse(words[index + 1], out _));
                 if (command.Argument != ' ' && hasNext)
                 {
                     argument = words[++index];

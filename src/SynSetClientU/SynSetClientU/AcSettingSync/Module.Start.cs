@@ -383,19 +383,20 @@ namespace AcSettingSync
     {
         void** begin = (void**)DecodePointer(*__ponexitbegin_e);
         void** end = (void**)DecodePointer(*__ponexitend_e);
-        if (begin != null && end != null)
+        if (begin == null || end == null)
         {
-            while (--end >= begin)
-            {
-                delegate*<void> func = (delegate*<void>)*end;
-                *end = null;
-                if (func != null)
-                {
-                    func();
-                }
-            }
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(new System.IntPtr((void*)begin));
+            return;
         }
+        while (--end >= begin)
+        {
+            delegate*<void> func = (delegate*<void>)*end;
+            *end = null;
+            if (func != null)
+            {
+                func();
+            }
+        }
+        System.Runtime.InteropServices.Marshal.FreeHGlobal(new System.IntPtr((void*)begin));
         *__ponexitbegin_e = (void**)_encoded_null();
         *__ponexitend_e = *__ponexitbegin_e;
         UninitializeLock();

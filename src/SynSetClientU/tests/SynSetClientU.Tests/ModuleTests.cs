@@ -56,5 +56,20 @@ namespace SynSetClientU.Tests
             Assert.Equal("last", Calls[0]);
             Assert.Equal("first", Calls[41]);
         }
+
+        [Fact]
+        public void FailedStartStepThrowsModuleLoadExceptionWithTheCause()
+        {
+            var other = System.AppDomain.CreateDomain("other", null, System.AppDomain.CurrentDomain.SetupInformation);
+            other.DoCallBack(() => System.AppDomain.CurrentDomain.SetData("lock", System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(new object()))));
+            void* lockHandle = Module1.LockHandle;
+            Module1.LockHandle = ((System.IntPtr)other.GetData("lock")).ToPointer();
+            AcSettingSync.d.LanguageSupport* support = Module1.LanguageSupportConstruct((AcSettingSync.d.LanguageSupport*)System.Runtime.InteropServices.Marshal.AllocHGlobal(8));
+            var exception = Record.Exception(() => Module1.Initialize(support));
+            Module1.LockHandle = lockHandle;
+            Module1.LanguageSupportDestruct(support);
+            Assert.IsAssignableFrom<AcSettingSync.d.ModuleLoadException>(exception);
+            Assert.IsType<System.ArgumentException>(exception.InnerException);
+        }
     }
 }
