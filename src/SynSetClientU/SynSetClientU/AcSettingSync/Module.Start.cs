@@ -138,27 +138,19 @@ namespace AcSettingSync
             char* separators = stackalloc char[] { ' ', '\t', '\0' };
             fixed (char* hwndOption = "/hwnd", configOption = "/config")
             {
-                char* token = wcstok_s(StringGetBuffer((ATL.ba*)&commandLine, 0), separators, &context);
-                char* value = token == null ? null : wcstok_s(null, separators, &context);
-                while (value != null)
+                char* option = null;
+                for (char* token = wcstok_s(StringGetBuffer((ATL.ba*)&commandLine, 0), separators, &context); token != null; token = wcstok_s(null, separators, &context))
                 {
-                    if (lstrcmpW(token, hwndOption) == 0)
+                    if (option != null && lstrcmpW(option, hwndOption) == 0)
                     {
-                        *(HWND__**)((byte*)proxy + 4) = (HWND__*)_wtol(value);
+                        *(HWND__**)((byte*)proxy + 4) = (HWND__*)_wtol(token);
                     }
-                    else if (lstrcmpW(token, configOption) == 0)
+                    else if (option != null && lstrcmpW(option, configOption) == 0)
                     {
-                        GetFullPathNameW(value, 4096u, StringGetBuffer((ATL.ba*)&configFilePath, 4096), null);
+                        GetFullPathNameW(token, 4096u, StringGetBuffer((ATL.ba*)&configFilePath, 4096), null);
                         StringReleaseBuffer((ATL.ba*)&configFilePath, -1);
                     }
-                    else
-                    {
-                        token = value;
-                        value = wcstok_s(null, separators, &context);
-                        continue;
-                    }
-                    token = wcstok_s(null, separators, &context);
-                    value = token == null ? null : wcstok_s(null, separators, &context);
+                    option = token;
                 }
             }
             CDataSyncCommWnd* window = (CDataSyncCommWnd*)@new(8u);
