@@ -129,9 +129,11 @@ static long long collect(const char *base, const char *relative, list_t *list)
         char *name = *relative != 0 ? join(relative, entry->d_name) : strdup(entry->d_name);
         char *path = join(base, name);
         struct stat status;
-        if (stat(path, &status) == 0 && S_ISDIR(status.st_mode)) {
+        if (stat(path, &status) != 0) {
+            /* gone while listed */
+        } else if (S_ISDIR(status.st_mode)) {
             size += collect(base, name, list);
-        } else if (stat(path, &status) == 0) {
+        } else {
             size += status.st_size;
             if (list != NULL)
                 list_add(list, name);

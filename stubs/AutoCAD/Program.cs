@@ -112,9 +112,10 @@ namespace AutoCAD
             var parsed = new System.Collections.Generic.Queue<(string, uint, string)>();
             for (int index = 0; index < words.Count; index++)
             {
-                if (!Commands.TryGetValue(words[index], out var command))
+                string word = words[index];
+                if (!Commands.TryGetValue(word, out var command))
                 {
-                    output.WriteLine("unknown command: " + words[index]);
+                    output.WriteLine("unknown command: " + word);
                     continue;
                 }
                 string argument = null;
@@ -125,10 +126,10 @@ namespace AutoCAD
                 }
                 else if (command.Argument == 's' || command.Argument == 'n')
                 {
-                    output.WriteLine("missing argument: " + words[index]);
+                    output.WriteLine("missing argument: " + word);
                     continue;
                 }
-                parsed.Enqueue((words[index - (argument != null ? 1 : 0)], command.Message, argument));
+                parsed.Enqueue((word, command.Message, argument));
             }
             return parsed;
         }

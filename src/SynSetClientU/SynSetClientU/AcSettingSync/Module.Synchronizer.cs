@@ -183,6 +183,7 @@ namespace AcSettingSync
     {
         AcDataSyncSetting* setting = all(synchronizer);
         char* storageFolder = StringGetString((ATL.ba*)((byte*)synchronizer + 12));
+        char* userSettingsFolder = StringGetString((ATL.ba*)((byte*)synchronizer + 16));
         if (setting == null || *storageFolder == '\0')
         {
             return false;
@@ -207,7 +208,7 @@ namespace AcSettingSync
                 for (int sourceIndex = 0; sourceIndex < SourceArrayCount(sources); sourceIndex++)
                 {
                     AcDataSyncSource* source = *SourceArrayElementAt(sources, sourceIndex);
-                    SourceGetFullPath(StringGetString((ATL.ba*)((byte*)synchronizer + 16)), source, &userPath);
+                    SourceGetFullPath(userSettingsFolder, source, &userPath);
                     SourceGetFullPath(storageFolder, source, &storedPath);
                     CFileStatus userStatus;
                     CFileStatus storedStatus;
