@@ -1115,7 +1115,7 @@ namespace AcSettingSync
                 end++;
             } while (*end != '\0');
         }
-        return (end - sPath) > 2 && first == '\\';
+        return (end - sPath) > 2 && first == '\\' && sPath[1] == '\\';
     }
 
     internal static void PathnameClear(CAdUiPathname* pathname)

@@ -71,5 +71,15 @@ namespace SynSetClientU.Tests
             Assert.IsAssignableFrom<AcSettingSync.d.ModuleLoadException>(exception);
             Assert.IsType<System.ArgumentException>(exception.InnerException);
         }
+
+        [Fact]
+        public void OnlyTwoLeadingBackslashesMakeANetworkPath()
+        {
+            fixed (char* rooted = @"\Support\acad.cuix", network = @"\\server\share")
+            {
+                Assert.False(Module1.IsUNCPath(rooted));
+                Assert.True(Module1.IsUNCPath(network));
+            }
+        }
     }
 }
