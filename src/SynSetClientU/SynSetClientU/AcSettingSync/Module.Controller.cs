@@ -21,7 +21,7 @@ namespace AcSettingSync
 
     internal static readonly ObserverFunction[] ObserverFunctions = { ObserverOnLogin, ObserverOnLogout, ObserverOnLoginCanceled, ObserverOnUserChanged };
 
-    internal static DataSyncController* ain(DataSyncController* controller)
+    internal static DataSyncController* ControllerConstruct(DataSyncController* controller)
     {
         *(AdDataSyncProvider**)controller = null;
         *(AcDataSynchronizer**)((byte*)controller + 8) = null;
@@ -36,10 +36,10 @@ namespace AcSettingSync
         return controller;
     }
 
-    internal static void aio(DataSyncController* controller)
+    internal static void ControllerDestruct(DataSyncController* controller)
     {
-        ajr(controller);
-        AcDataSynchronizer* synchronizer = akg(controller);
+        ControllerStop(controller);
+        AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer != null)
         {
             SynchronizerDestruct(synchronizer);
@@ -63,13 +63,13 @@ namespace AcSettingSync
         AcStringArrayDestruct(*(dn**)((byte*)controller + 44));
     }
 
-    internal static AcDataSynchronizer* akg(DataSyncController* controller)
+    internal static AcDataSynchronizer* ControllerGetSynchronizer(DataSyncController* controller)
     {
         return *(AcDataSynchronizer**)((byte*)controller + 8);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ajq(DataSyncController* controller)
+    internal static bool ControllerStart(DataSyncController* controller)
     {
         if (*((byte*)controller + 27) != 0)
         {
@@ -91,7 +91,7 @@ namespace AcSettingSync
             *(void***)WebServicesObserver = functions;
         }
         WebServicesUIAddObserver(GetWebServicesUIManager(), (Autodesk.WebServicesUI.IWebServicesUIObserver*)WebServicesObserver);
-        if (akg(controller) == null)
+        if (ControllerGetSynchronizer(controller) == null)
         {
             AcDataSynchronizer* synchronizer = SynchronizerConstruct((AcDataSynchronizer*)@new(48u));
             *(AcDataSynchronizer**)((byte*)controller + 8) = synchronizer;
@@ -102,7 +102,7 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ajr(DataSyncController* controller)
+    internal static bool ControllerStop(DataSyncController* controller)
     {
         if (*((byte*)controller + 27) == 0)
         {
@@ -114,47 +114,47 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ajs(DataSyncController* controller)
+    internal static bool ControllerRestart(DataSyncController* controller)
     {
-        ajr(controller);
-        return ajq(controller);
+        ControllerStop(controller);
+        return ControllerStart(controller);
     }
 
     /// <summary>Gives the provider the controller's reactor (the reactors are an AcArray of
     /// pointers, as the items are).</summary>
-    internal static void ajj(DataSyncController* controller, IAcDataSyncProvider* provider)
+    internal static void ControllerAddProviderReactor(DataSyncController* controller, IAcDataSyncProvider* provider)
     {
         DataSyncProviderReactor* reactor = *(DataSyncProviderReactor**)((byte*)controller + 16);
         dm* reactors = (dm*)((byte*)provider + 48);
-        ahg(reactors, ItemSettingArrayCount(reactors), (AcDataSyncItemSetting**)&reactor);
+        ItemSettingArrayInsertAt(reactors, ItemSettingArrayCount(reactors), (AcDataSyncItemSetting**)&reactor);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool air(DataSyncController* controller)
+    internal static bool ControllerIsStarted(DataSyncController* controller)
     {
         return *((byte*)controller + 27) != 0;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ais(DataSyncController* controller)
+    internal static bool ControllerIsLoggedIn(DataSyncController* controller)
     {
         return ProviderIsLoggedIn(ControllerGetProvider(controller));
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ait(DataSyncController* controller)
+    internal static bool ControllerIsOnline(DataSyncController* controller)
     {
         Autodesk.SyncServices.SyncManager* manager = GetSyncManager();
         return manager != null && SyncManagerIsConnected(manager);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool aix(DataSyncController* controller)
+    internal static bool ControllerIsSyncing(DataSyncController* controller)
     {
         return *((byte*)controller + 24) != 0;
     }
 
-    internal static void aju(DataSyncController* controller, char* pszSettingId)
+    internal static void ControllerAddPendingSetting(DataSyncController* controller, char* pszSettingId)
     {
         dn* pending = *(dn**)((byte*)controller + 36);
         if (pszSettingId == null || *pszSettingId == '\0' || AcStringArrayFind(pending, pszSettingId) >= 0)
@@ -178,7 +178,7 @@ namespace AcSettingSync
         }
     }
 
-    internal static void ajw(DataSyncController* controller, char* pszSettingId)
+    internal static void ControllerRemovePendingSetting(DataSyncController* controller, char* pszSettingId)
     {
         dn* pending = *(dn**)((byte*)controller + 36);
         int index = pszSettingId == null ? -1 : AcStringArrayFind(pending, pszSettingId);
@@ -194,7 +194,7 @@ namespace AcSettingSync
 
     /// <summary>Whether the setting is pending; with no id, whether any is.</summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool aiv(DataSyncController* controller, char* pszSettingId)
+    internal static bool ControllerIsPending(DataSyncController* controller, char* pszSettingId)
     {
         dn* pending = *(dn**)((byte*)controller + 36);
         if (pszSettingId == null)
@@ -205,7 +205,7 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ajh(DataSyncController* controller, ATL.az* sId)
+    internal static bool ControllerRegisterId(DataSyncController* controller, ATL.az* sId)
     {
         dn* registered = *(dn**)((byte*)controller + 44);
         if (AcStringArrayFind(registered, StringGetString((ATL.ba*)sId)) < 0)
@@ -225,7 +225,7 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool aji(DataSyncController* controller, ATL.az* sId)
+    internal static bool ControllerUnregisterId(DataSyncController* controller, ATL.az* sId)
     {
         dn* registered = *(dn**)((byte*)controller + 44);
         int index = AcStringArrayFind(registered, StringGetString((ATL.ba*)sId));
@@ -238,14 +238,14 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool aiu(DataSyncController* controller, char* pszSettingId)
+    internal static bool ControllerIsSynced(DataSyncController* controller, char* pszSettingId)
     {
-        return AcStringArrayFind(*(dn**)((byte*)controller + 44), pszSettingId) >= 0 && !aiv(controller, pszSettingId);
+        return AcStringArrayFind(*(dn**)((byte*)controller + 44), pszSettingId) >= 0 && !ControllerIsPending(controller, pszSettingId);
     }
 
     /// <summary>Idle processing: uploads the pending settings once the interval has passed,
     /// and passes on a change of the sync status.</summary>
-    internal static void ajx(DataSyncController* controller)
+    internal static void ControllerOnIdle(DataSyncController* controller)
     {
         int since = *(int*)((byte*)controller + 28);
         if (since != 0 && (uint)((int)GetTickCount() - since) >= (uint)*(int*)((byte*)controller + 32))
@@ -309,7 +309,7 @@ namespace AcSettingSync
         *(int*)((byte*)array + 8) = count;
     }
 
-    internal static DataSyncManagerProxy* aly(DataSyncManagerProxy* proxy)
+    internal static DataSyncManagerProxy* ProxyConstruct(DataSyncManagerProxy* proxy)
     {
         *(long*)proxy = 0L;
         *(long*)((byte*)proxy + 8) = 0L;
@@ -319,7 +319,7 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool amf(DataSyncManagerProxy* proxy)
+    internal static bool ProxySendRegisteredIds(DataSyncManagerProxy* proxy)
     {
         dn* registered = *(dn**)((byte*)GetController() + 44);
         CStringArray* settingIds = StringArrayConstruct((CStringArray*)@new(24u));
@@ -339,19 +339,19 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool anf(DataSyncManagerProxy* proxy)
+    internal static bool ProxyDownloadAll(DataSyncManagerProxy* proxy)
     {
         return ControllerDownloadSettings(GetController(), null);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ang(DataSyncManagerProxy* proxy)
+    internal static bool ProxyRefresh(DataSyncManagerProxy* proxy)
     {
         ProxyNotifyRefresh(proxy);
         return true;
     }
 
-    internal static int ant(DataSyncManagerProxy* proxy, uint message, CStringArray* settingIds)
+    internal static int ProxySendStringArray(DataSyncManagerProxy* proxy, uint message, CStringArray* settingIds)
     {
         HWND__* window = *(HWND__**)((byte*)proxy + 4);
         if (window == null || IsWindow(window) == 0)
@@ -366,7 +366,7 @@ namespace AcSettingSync
         return count;
     }
 
-    internal static AdDataSyncProvider* aoe(AdDataSyncProvider* provider)
+    internal static AdDataSyncProvider* ProviderConstruct(AdDataSyncProvider* provider)
     {
         *(void**)provider = null;
         *(int*)((byte*)provider + 4) = 0;
@@ -382,7 +382,7 @@ namespace AcSettingSync
 
     /// <summary>The local folder: the root folder of the sync service and the user's folder.</summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool api(AdDataSyncProvider* provider, ATL.az* sFolder)
+    internal static bool ProviderMakeLocalFolder(AdDataSyncProvider* provider, ATL.az* sFolder)
     {
         ATL.az* root = ProviderGetRootFolder(provider);
         ATL.az* userFolder = (ATL.az*)((byte*)provider + 32);
@@ -397,7 +397,7 @@ namespace AcSettingSync
         return true;
     }
 
-    internal static void apn(AdDataSyncProvider* provider)
+    internal static void ProviderTakeSignedInUser(AdDataSyncProvider* provider)
     {
         Autodesk.WebServices.WebServicesManager* manager = GetWebServicesManager();
         if (manager == null)
@@ -418,7 +418,7 @@ namespace AcSettingSync
         }
     }
 
-    internal static void app(AdDataSyncProvider* provider, AcDataSyncProviderReactor.SyncProviderEvent providerEvent)
+    internal static void ProviderNotifyReactors(AdDataSyncProvider* provider, AcDataSyncProviderReactor.SyncProviderEvent providerEvent)
     {
         cm* reactors = (cm*)((byte*)provider + 48);
         for (int index = 0; index < *(int*)((byte*)reactors + 8); index++)

@@ -125,7 +125,7 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ama(DataSyncManagerProxy* proxy, char* pszCommandLine)
+    internal static bool ProxyInitialize(DataSyncManagerProxy* proxy, char* pszCommandLine)
     {
         ATL.az commandLine;
         ATL.az configFilePath;
@@ -180,7 +180,7 @@ namespace AcSettingSync
 
     /// <summary>The message map of CDataSyncCommWnd: entries of { first message, last message,
     /// signature, handler }, 24 bytes each, ending with a null handler.</summary>
-    internal static AFX_MSGMAP* aid()
+    internal static AFX_MSGMAP* CommWndGetThisMessageMap()
     {
         if (CommWndMessageMap == null)
         {
@@ -282,7 +282,7 @@ namespace AcSettingSync
     }
 
     [System.Security.SecurityCritical]
-    internal static void ard(d.LanguageSupport* support)
+    internal static void _Initialize(d.LanguageSupport* support)
     {
         InitializedVtables = d.Progress.State.Started;
         InitializedVtables = d.Progress.State.Completed;
@@ -303,7 +303,7 @@ namespace AcSettingSync
     }
 
     [System.Security.SecurityCritical]
-    internal static void aqp()
+    internal static void DefaultDomainInitialize()
     {
         _initatexit_m();
         RegisterExitHandler();
@@ -315,31 +315,31 @@ namespace AcSettingSync
     }
 
     [System.Security.SecurityCritical]
-    internal static void arg()
+    internal static void DefaultDomainUninitialize()
     {
         UninitializeDefaultDomain(null);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool aql()
+    internal static bool DefaultDomainHasPerProcess()
     {
         return true;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool aqm()
+    internal static bool DefaultDomainHasNative()
     {
         return true;
     }
 
     [System.Security.SecurityCritical]
-    internal static void art(object value)
+    internal static void AllocateLockHandle(object value)
     {
         LockHandle = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(value)).ToPointer();
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static object aru()
+    internal static object GetLockObject()
     {
         if (LockHandle == null)
         {
@@ -349,7 +349,7 @@ namespace AcSettingSync
     }
 
     [System.Security.SecurityCritical]
-    internal static void arv()
+    internal static void FreeLockHandle()
     {
         if (LockHandle != null)
         {
@@ -414,7 +414,7 @@ namespace AcSettingSync
         }
     }
 
-    internal static void aqa()
+    internal static void ReleaseProxyAndProvider()
     {
         if (pn != null)
         {

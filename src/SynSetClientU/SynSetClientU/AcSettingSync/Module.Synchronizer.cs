@@ -40,7 +40,7 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ald(AcDataSynchronizer* synchronizer, char* pszSettingId)
+    internal static bool SynchronizerUpload(AcDataSynchronizer* synchronizer, char* pszSettingId)
     {
         DataSyncController* controller = GetController();
         AdDataSyncProvider* provider = ControllerGetProvider(controller);
@@ -52,7 +52,7 @@ namespace AcSettingSync
         {
             int nModifier = 0;
             *((byte*)controller + 24) = 1;
-            result = SynchronizerTransfer(*(AcDataSettingSynchronizer**)((byte*)synchronizer + 4), AcDataSync.TransferType.Upload, all(synchronizer), storageFolder, StringGetString((ATL.ba*)((byte*)synchronizer + 16)), pszSettingId, false, &nModifier);
+            result = SynchronizerTransfer(*(AcDataSettingSynchronizer**)((byte*)synchronizer + 4), AcDataSync.TransferType.Upload, SynchronizerGetSetting(synchronizer), storageFolder, StringGetString((ATL.ba*)((byte*)synchronizer + 16)), pszSettingId, false, &nModifier);
             *((byte*)controller + 24) = 0;
             *((byte*)synchronizer + 36) = 0;
             if (nModifier > 0)
@@ -65,13 +65,13 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ale(AcDataSynchronizer* synchronizer, char* pszSettingId)
+    internal static bool SynchronizerDownload(AcDataSynchronizer* synchronizer, char* pszSettingId)
     {
         DataSyncController* controller = GetController();
         ProviderSyncNow(ControllerGetProvider(controller));
         int nModifier = 0;
         *((byte*)controller + 24) = 1;
-        bool result = SynchronizerTransfer(*(AcDataSettingSynchronizer**)((byte*)synchronizer + 4), AcDataSync.TransferType.Download, all(synchronizer), StringGetString((ATL.ba*)((byte*)synchronizer + 12)), StringGetString((ATL.ba*)((byte*)synchronizer + 16)), pszSettingId, false, &nModifier);
+        bool result = SynchronizerTransfer(*(AcDataSettingSynchronizer**)((byte*)synchronizer + 4), AcDataSync.TransferType.Download, SynchronizerGetSetting(synchronizer), StringGetString((ATL.ba*)((byte*)synchronizer + 12)), StringGetString((ATL.ba*)((byte*)synchronizer + 16)), pszSettingId, false, &nModifier);
         *((byte*)controller + 24) = 0;
         *((byte*)synchronizer + 36) = 0;
         ControllerNotifyRefresh(controller);
@@ -80,7 +80,7 @@ namespace AcSettingSync
 
     /// <summary>Sync all: the selected items are downloaded, then uploaded.</summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool alf(AcDataSynchronizer* synchronizer)
+    internal static bool SynchronizerSyncAll(AcDataSynchronizer* synchronizer)
     {
         DataSyncController* controller = GetController();
         AdDataSyncProvider* provider = ControllerGetProvider(controller);
@@ -91,9 +91,9 @@ namespace AcSettingSync
         int nUploaded = 0;
         ProviderSyncNow(provider);
         *((byte*)controller + 24) = 1;
-        bool result = SynchronizerTransfer(settingSynchronizer, AcDataSync.TransferType.Download, all(synchronizer), storageFolder, userSettingsFolder, null, true, &nDownloaded);
+        bool result = SynchronizerTransfer(settingSynchronizer, AcDataSync.TransferType.Download, SynchronizerGetSetting(synchronizer), storageFolder, userSettingsFolder, null, true, &nDownloaded);
         ControllerNotifyRefresh(controller);
-        result = result && SynchronizerTransfer(settingSynchronizer, AcDataSync.TransferType.Upload, all(synchronizer), storageFolder, userSettingsFolder, null, true, &nUploaded);
+        result = result && SynchronizerTransfer(settingSynchronizer, AcDataSync.TransferType.Upload, SynchronizerGetSetting(synchronizer), storageFolder, userSettingsFolder, null, true, &nUploaded);
         *((byte*)controller + 24) = 0;
         *((byte*)synchronizer + 36) = 0;
         if (nUploaded > 0)
@@ -105,24 +105,24 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool alg(AcDataSynchronizer* synchronizer)
+    internal static bool SynchronizerShutdown(AcDataSynchronizer* synchronizer)
     {
         *((byte*)synchronizer + 36) = 1;
         return SynchronizerReset(synchronizer);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool alh(AcDataSynchronizer* synchronizer, char* pszSettingId)
+    internal static bool SynchronizerResetSetting(AcDataSynchronizer* synchronizer, char* pszSettingId)
     {
-        return ali(synchronizer, pszSettingId) && ald(synchronizer, pszSettingId);
+        return SynchronizerRemoveSetting(synchronizer, pszSettingId) && SynchronizerUpload(synchronizer, pszSettingId);
     }
 
     /// <summary>Deletes the setting's files (all settings' with no id) from the local storage
     /// folder; false when no such setting is configured.</summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ali(AcDataSynchronizer* synchronizer, char* pszSettingId)
+    internal static bool SynchronizerRemoveSetting(AcDataSynchronizer* synchronizer, char* pszSettingId)
     {
-        AcDataSyncSetting* setting = all(synchronizer);
+        AcDataSyncSetting* setting = SynchronizerGetSetting(synchronizer);
         char* storageFolder = StringGetString((ATL.ba*)((byte*)synchronizer + 12));
         if (setting == null || *storageFolder == '\0')
         {
@@ -166,9 +166,9 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool alj(AcDataSynchronizer* synchronizer)
+    internal static bool SynchronizerCancel(AcDataSynchronizer* synchronizer)
     {
-        if (!aix(GetController()))
+        if (!ControllerIsSyncing(GetController()))
         {
             return false;
         }
@@ -179,9 +179,9 @@ namespace AcSettingSync
     /// <summary>The modifier: how many of the setting's files differ from the stored copy;
     /// false when no such setting is configured.</summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool alc(AcDataSynchronizer* synchronizer, char* pszSettingId, int* nModifier)
+    internal static bool SynchronizerGetModifier(AcDataSynchronizer* synchronizer, char* pszSettingId, int* nModifier)
     {
-        AcDataSyncSetting* setting = all(synchronizer);
+        AcDataSyncSetting* setting = SynchronizerGetSetting(synchronizer);
         char* storageFolder = StringGetString((ATL.ba*)((byte*)synchronizer + 12));
         char* userSettingsFolder = StringGetString((ATL.ba*)((byte*)synchronizer + 16));
         if (setting == null || *storageFolder == '\0')
@@ -234,7 +234,7 @@ namespace AcSettingSync
     /// <summary>Loads the configuration file: the user settings folder is its folder, the local
     /// storage folder the provider's (once signed in), and the log is kept beside it.</summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool alo(AcDataSynchronizer* synchronizer, ATL.az* sConfigFilePath)
+    internal static bool SynchronizerLoadConfiguration(AcDataSynchronizer* synchronizer, ATL.az* sConfigFilePath)
     {
         SynchronizerReset(synchronizer);
         StringAssign((ATL.az*)((byte*)synchronizer + 20), sConfigFilePath);
@@ -275,12 +275,12 @@ namespace AcSettingSync
         return true;
     }
 
-    internal static AcDataSyncSetting* all(AcDataSynchronizer* synchronizer)
+    internal static AcDataSyncSetting* SynchronizerGetSetting(AcDataSynchronizer* synchronizer)
     {
         return *(AcDataSyncSetting**)((byte*)synchronizer + 40);
     }
 
-    internal static void aln(AcDataSynchronizer* synchronizer, AcDataSyncProviderReactor.SyncProviderEvent syncEvent)
+    internal static void SynchronizerOnProviderEvent(AcDataSynchronizer* synchronizer, AcDataSyncProviderReactor.SyncProviderEvent syncEvent)
     {
         if (syncEvent == AcDataSyncProviderReactor.SyncProviderEvent.LoggedIn)
         {
@@ -296,7 +296,7 @@ namespace AcSettingSync
     /// only the selected ones, when asked), each source's file is copied from the user settings
     /// folder to the local storage folder (upload) or back (download) when it is newer.</summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool adv(AcDataSettingSynchronizer* synchronizer, AcDataSync.TransferType transferType, AcDataSyncSetting* pConfiguration, char* pszLocalStorageFolder, char* pszUserSettingsFolder, char* pszSettingId, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bSelectedCateogryOnly, int* nModifier)
+    internal static bool SynchronizerTransferItems(AcDataSettingSynchronizer* synchronizer, AcDataSync.TransferType transferType, AcDataSyncSetting* pConfiguration, char* pszLocalStorageFolder, char* pszUserSettingsFolder, char* pszSettingId, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bSelectedCateogryOnly, int* nModifier)
     {
         if (pConfiguration == null || *pszLocalStorageFolder == '\0' || *pszUserSettingsFolder == '\0' || !SynchronizerCanStart(synchronizer))
         {
@@ -322,7 +322,7 @@ namespace AcSettingSync
                 dp* sources = ItemSettingGetSources(item);
                 for (int sourceIndex = 0; sourceIndex < SourceArrayCount(sources); sourceIndex++)
                 {
-                    if (!SynchronizerCanContinue(synchronizer) || *((byte*)akg(GetController()) + 36) != 0)
+                    if (!SynchronizerCanContinue(synchronizer) || *((byte*)ControllerGetSynchronizer(GetController()) + 36) != 0)
                     {
                         return false;
                     }
@@ -386,7 +386,7 @@ namespace AcSettingSync
         return CopyFileW(StringGetString((ATL.ba*)sFromPath), StringGetString((ATL.ba*)sToPath), 0) != 0 ? 1 : -1;
     }
 
-    internal static void aug(DataSyncLog* log, DataSyncLog.EventType eventType, int nValue)
+    internal static void LogWriteEvent(DataSyncLog* log, DataSyncLog.EventType eventType, int nValue)
     {
         if (*(int*)((byte*)log + 4) == *xl)
         {
@@ -457,7 +457,7 @@ namespace AcSettingSync
                 AssignAttribute((ATL.az*)source, sourceElement, "Id");
                 AssignAttribute((ATL.az*)((byte*)source + 4), sourceElement, "Path");
                 dm* sources = (dm*)ItemSettingGetSources(item);
-                ahg(sources, ItemSettingArrayCount(sources), (AcDataSyncItemSetting**)&source);
+                ItemSettingArrayInsertAt(sources, ItemSettingArrayCount(sources), (AcDataSyncItemSetting**)&source);
             }
             ItemSettingArrayAdd(SettingGetItems(setting), &item);
         }
@@ -529,7 +529,7 @@ namespace AcSettingSync
     }
 
     /// <summary>Inserts into an AcArray of pointers, growing it by its capacity.</summary>
-    internal static void ahg(dm* array, int index, AcDataSyncItemSetting** value)
+    internal static void ItemSettingArrayInsertAt(dm* array, int index, AcDataSyncItemSetting** value)
     {
         AcDataSyncItemSetting* element = *value;
         int count = *(int*)((byte*)array + 8);
@@ -557,7 +557,7 @@ namespace AcSettingSync
     }
 
     /// <summary>Inserts into an AcArray of AcStrings, growing it by its capacity.</summary>
-    internal static void ahh(dn* array, int index, AcString* value)
+    internal static void AcStringArrayInsertAt(dn* array, int index, AcString* value)
     {
         int count = *(int*)((byte*)array + 8);
         int capacity = *(int*)((byte*)array + 12);
@@ -588,34 +588,34 @@ namespace AcSettingSync
         *(int*)((byte*)array + 8) = count + 1;
     }
 
-    internal static void aed(std.cu* set)
+    internal static void StringSetTidy(std.cu* set)
     {
         StringSetErase(set, *StringSetRoot(set));
         delete(*(void**)((byte*)set + 4));
     }
 
-    internal static void aek(std.cy* set)
+    internal static void AcStringSetTidy(std.cy* set)
     {
         AcStringSetErase(set, *AcStringSetRoot(set));
         delete(*(void**)((byte*)set + 4));
     }
 
-    internal static void afj(std.cw* iterator)
+    internal static void StringSetIteratorBaseConstruct(std.cw* iterator)
     {
         *(void**)iterator = null;
     }
 
-    internal static void agh(std.dj* iterator)
+    internal static void AcStringSetIteratorBaseConstruct(std.dj* iterator)
     {
         *(void**)iterator = null;
     }
 
-    internal static void ahe(std.cw* iterator)
+    internal static void StringSetIteratorBaseInitialize(std.cw* iterator)
     {
         *(void**)iterator = null;
     }
 
-    internal static void ahf(std.dj* iterator)
+    internal static void AcStringSetIteratorBaseInitialize(std.dj* iterator)
     {
         *(void**)iterator = null;
     }

@@ -1368,7 +1368,7 @@ namespace AcSettingSync
     {
         WinAppInitInstance((CWinApp*)app);
         CoInitialize(null);
-        ama(GetManagerProxy(), GetCommandLineW());
+        ProxyInitialize(GetManagerProxy(), GetCommandLineW());
         return 1;
     }
 
@@ -1381,7 +1381,7 @@ namespace AcSettingSync
 
     internal static int AppOnIdle(CAcSettingSyncApp* app, int lCount)
     {
-        ajx(GetController());
+        ControllerOnIdle(GetController());
         return WinAppOnIdle((CWinApp*)app, lCount);
     }
 
@@ -1578,15 +1578,15 @@ namespace AcSettingSync
 
     internal static void StringSetDestruct(std.cs* set)
     {
-        aed((std.cu*)set);
+        StringSetTidy((std.cu*)set);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool SynchronizerTransfer(AcDataSettingSynchronizer* synchronizer, AcDataSync.TransferType transferType, AcDataSyncSetting* pConfiguration, char* pszLocalStorageFolder, char* pszUserSettingsFolder, char* pszSettingId, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bSelectedCateogryOnly, int* nModifier)
     {
-        aug(*(DataSyncLog**)((byte*)synchronizer + 16), DataSyncLog.EventType.SyncStarted, 0);
-        bool result = adv(synchronizer, transferType, pConfiguration, pszLocalStorageFolder, pszUserSettingsFolder, pszSettingId, bSelectedCateogryOnly, nModifier);
-        aug(*(DataSyncLog**)((byte*)synchronizer + 16), DataSyncLog.EventType.SyncFinished, 0);
+        LogWriteEvent(*(DataSyncLog**)((byte*)synchronizer + 16), DataSyncLog.EventType.SyncStarted, 0);
+        bool result = SynchronizerTransferItems(synchronizer, transferType, pConfiguration, pszLocalStorageFolder, pszUserSettingsFolder, pszSettingId, bSelectedCateogryOnly, nModifier);
+        LogWriteEvent(*(DataSyncLog**)((byte*)synchronizer + 16), DataSyncLog.EventType.SyncFinished, 0);
         return result;
     }
 
@@ -1598,7 +1598,7 @@ namespace AcSettingSync
 
     internal static void FileListDestruct(std.ct* list)
     {
-        aek((std.cy*)list);
+        AcStringSetTidy((std.cy*)list);
     }
 
     internal static CFileStatus* FileStatusConstruct(CFileStatus* status)
@@ -1685,7 +1685,7 @@ namespace AcSettingSync
 
     internal static std.co* StringSetIteratorConstruct(std.co* iterator)
     {
-        afj((std.cw*)iterator);
+        StringSetIteratorBaseConstruct((std.cw*)iterator);
         return iterator;
     }
 
@@ -1813,7 +1813,7 @@ namespace AcSettingSync
 
     internal static std.cp* AcStringSetIteratorConstruct(std.cp* iterator)
     {
-        agh((std.dj*)iterator);
+        AcStringSetIteratorBaseConstruct((std.dj*)iterator);
         return iterator;
     }
 
@@ -1833,7 +1833,7 @@ namespace AcSettingSync
 
     internal static int ItemSettingArrayAdd(dm* array, AcDataSyncItemSetting** value)
     {
-        ahg(array, *(int*)((byte*)array + 8), value);
+        ItemSettingArrayInsertAt(array, *(int*)((byte*)array + 8), value);
         return *(int*)((byte*)array + 8) - 1;
     }
 
@@ -1844,7 +1844,7 @@ namespace AcSettingSync
 
     internal static int AcStringArrayAdd(dn* array, AcString* value)
     {
-        ahh(array, *(int*)((byte*)array + 8), value);
+        AcStringArrayInsertAt(array, *(int*)((byte*)array + 8), value);
         return *(int*)((byte*)array + 8) - 1;
     }
 
@@ -1897,13 +1897,13 @@ namespace AcSettingSync
 
     internal static std.co* StringSetIteratorInitialize(std.co* iterator)
     {
-        ahe((std.cw*)iterator);
+        StringSetIteratorBaseInitialize((std.cw*)iterator);
         return iterator;
     }
 
     internal static std.cp* AcStringSetIteratorInitialize(std.cp* iterator)
     {
-        ahf((std.dj*)iterator);
+        AcStringSetIteratorBaseInitialize((std.dj*)iterator);
         return iterator;
     }
 
@@ -1972,7 +1972,7 @@ namespace AcSettingSync
 
     internal static AFX_MSGMAP* CommWndGetMessageMap(CDataSyncCommWnd* window)
     {
-        return aid();
+        return CommWndGetThisMessageMap();
     }
 
     internal static int CommWndOnCreate(CDataSyncCommWnd* window, tagCREATESTRUCTW* lpCreateStruct)
@@ -2005,7 +2005,7 @@ namespace AcSettingSync
         {
             AdDataSyncProvider* provider = GetProvider();
             *(AdDataSyncProvider**)controller = provider;
-            ajj(controller, (IAcDataSyncProvider*)provider);
+            ControllerAddProviderReactor(controller, (IAcDataSyncProvider*)provider);
         }
         return *(AdDataSyncProvider**)controller;
     }
@@ -2015,7 +2015,7 @@ namespace AcSettingSync
         if (op != null)
         {
             DataSyncController* controller = op;
-            aio(op);
+            ControllerDestruct(op);
             delete((void*)controller);
             op = null;
         }
@@ -2030,7 +2030,7 @@ namespace AcSettingSync
             DataSyncController* controller;
             try
             {
-                controller = buffer != null ? ain(buffer) : null;
+                controller = buffer != null ? ControllerConstruct(buffer) : null;
                 constructed = true;
             }
             finally
@@ -2053,10 +2053,10 @@ namespace AcSettingSync
             return false;
         }
         *nModifier = 0;
-        AcDataSynchronizer* synchronizer = akg(controller);
+        AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer != null)
         {
-            return alc(synchronizer, pszSettingId, nModifier);
+            return SynchronizerGetModifier(synchronizer, pszSettingId, nModifier);
         }
         return false;
     }
@@ -2068,7 +2068,7 @@ namespace AcSettingSync
         {
             return false;
         }
-        AcDataSynchronizer* synchronizer = akg(controller);
+        AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer != null)
         {
             if (bSendNotification)
@@ -2079,7 +2079,7 @@ namespace AcSettingSync
                     ProxyNotifyUpload(proxy, true);
                 }
             }
-            bool result = ald(synchronizer, pszSettingId);
+            bool result = SynchronizerUpload(synchronizer, pszSettingId);
             *(int*)((byte*)controller + 28) = 0;
             return result;
         }
@@ -2098,10 +2098,10 @@ namespace AcSettingSync
         {
             ProxyNotifyDownload(proxy);
         }
-        AcDataSynchronizer* synchronizer = akg(controller);
+        AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer != null)
         {
-            bool result = ale(synchronizer, pszSettingId);
+            bool result = SynchronizerDownload(synchronizer, pszSettingId);
             *(int*)((byte*)controller + 28) = 0;
             return result;
         }
@@ -2116,10 +2116,10 @@ namespace AcSettingSync
         {
             ProxyNotifySync(proxy, true);
         }
-        AcDataSynchronizer* synchronizer = akg(controller);
+        AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer != null)
         {
-            return alf(synchronizer);
+            return SynchronizerSyncAll(synchronizer);
         }
         return false;
     }
@@ -2128,10 +2128,10 @@ namespace AcSettingSync
     internal static bool ControllerShutdown(DataSyncController* controller)
     {
         *((sbyte*)controller + 26) = 1;
-        AcDataSynchronizer* synchronizer = akg(controller);
+        AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer != null)
         {
-            return alg(synchronizer);
+            return SynchronizerShutdown(synchronizer);
         }
         return false;
     }
@@ -2139,10 +2139,10 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ControllerResetSetting(DataSyncController* controller, char* pszSettingId)
     {
-        AcDataSynchronizer* synchronizer = akg(controller);
+        AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer != null)
         {
-            return alh(synchronizer, pszSettingId);
+            return SynchronizerResetSetting(synchronizer, pszSettingId);
         }
         return false;
     }
@@ -2150,10 +2150,10 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ControllerRemoveSetting(DataSyncController* controller, char* pszSettingId)
     {
-        AcDataSynchronizer* synchronizer = akg(controller);
+        AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer != null)
         {
-            return ali(synchronizer, pszSettingId);
+            return SynchronizerRemoveSetting(synchronizer, pszSettingId);
         }
         return false;
     }
@@ -2161,10 +2161,10 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ControllerCancel(DataSyncController* controller)
     {
-        AcDataSynchronizer* synchronizer = akg(controller);
+        AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer != null)
         {
-            return alj(synchronizer);
+            return SynchronizerCancel(synchronizer);
         }
         return false;
     }
@@ -2172,7 +2172,7 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ControllerHasConfiguration(DataSyncController* controller)
     {
-        AcDataSynchronizer* synchronizer = akg(controller);
+        AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer != null)
         {
             return SynchronizerHasConfiguration(synchronizer);
@@ -2196,7 +2196,7 @@ namespace AcSettingSync
 
     internal static void AddPendingSetting(char* pszSettingId)
     {
-        aju(GetController(), pszSettingId);
+        ControllerAddPendingSetting(GetController(), pszSettingId);
     }
 
     internal static void AddPendingSetting(dn* sIds)
@@ -2209,7 +2209,7 @@ namespace AcSettingSync
             do
             {
                 AcString* id = (AcString*)(*(byte**)sIds + index * 8);
-                aju(controller, AcStringGetPointer(id));
+                ControllerAddPendingSetting(controller, AcStringGetPointer(id));
                 index++;
             } while (index < count);
         }
@@ -2217,18 +2217,18 @@ namespace AcSettingSync
 
     internal static void RemovePendingSetting(char* pszSettingId)
     {
-        ajw(GetController(), pszSettingId);
+        ControllerRemovePendingSetting(GetController(), pszSettingId);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ControllerLoadConfiguration(DataSyncController* controller, ATL.az* sConfigFilePath)
     {
-        AcDataSynchronizer* synchronizer = akg(controller);
+        AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer == null)
         {
             return false;
         }
-        return alo(synchronizer, sConfigFilePath);
+        return SynchronizerLoadConfiguration(synchronizer, sConfigFilePath);
     }
 
     internal static void ControllerNotifyUpload(DataSyncController* controller, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bStart)
@@ -2336,7 +2336,7 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool SynchronizerHasConfiguration(AcDataSynchronizer* synchronizer)
     {
-        if (all(synchronizer) == null)
+        if (SynchronizerGetSetting(synchronizer) == null)
         {
             return false;
         }
@@ -2364,7 +2364,7 @@ namespace AcSettingSync
 
     internal static void ReactorOnProviderEvent(DataSyncProviderReactor* reactor, AcDataSyncProviderReactor.SyncProviderEvent syncEvent)
     {
-        aln(*(AcDataSynchronizer**)((byte*)reactor + 4), syncEvent);
+        SynchronizerOnProviderEvent(*(AcDataSynchronizer**)((byte*)reactor + 4), syncEvent);
     }
 
     internal static void ReactorOnEvent(AcDataSyncProviderReactor* reactor, AcDataSyncProviderReactor.SyncProviderEvent syncEvent)
@@ -2380,7 +2380,7 @@ namespace AcSettingSync
             DataSyncManagerProxy* proxy;
             try
             {
-                proxy = buffer != null ? aly(buffer) : null;
+                proxy = buffer != null ? ProxyConstruct(buffer) : null;
                 constructed = true;
             }
             finally
@@ -2406,9 +2406,9 @@ namespace AcSettingSync
         }
         if (bLogin && changed)
         {
-            amf(proxy);
-            anf(proxy);
-            ang(proxy);
+            ProxySendRegisteredIds(proxy);
+            ProxyDownloadAll(proxy);
+            ProxyRefresh(proxy);
         }
         return true;
     }
@@ -2427,55 +2427,55 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProxyIsInitialized(DataSyncManagerProxy* proxy)
     {
-        return air(GetController());
+        return ControllerIsStarted(GetController());
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProxyIsLoggedIn(DataSyncManagerProxy* proxy)
     {
-        return ais(GetController());
+        return ControllerIsLoggedIn(GetController());
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProxyIsSyncing(DataSyncManagerProxy* proxy)
     {
-        return aix(GetController());
+        return ControllerIsSyncing(GetController());
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProxyIsOnline(DataSyncManagerProxy* proxy)
     {
-        return ait(GetController());
+        return ControllerIsOnline(GetController());
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProxyStart(DataSyncManagerProxy* proxy)
     {
-        return ajq(GetController());
+        return ControllerStart(GetController());
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProxyStop(DataSyncManagerProxy* proxy)
     {
-        return ajr(GetController());
+        return ControllerStop(GetController());
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProxyRestart(DataSyncManagerProxy* proxy)
     {
-        return ajs(GetController());
+        return ControllerRestart(GetController());
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProxySendSettingIds(DataSyncManagerProxy* proxy, CStringArray* settingIds)
     {
-        return ant(proxy, 1172u, settingIds) != 0;
+        return ProxySendStringArray(proxy, 1172u, settingIds) != 0;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProxyIsSettingSynced(DataSyncManagerProxy* proxy, ATL.az* sSettingId)
     {
-        return aiu(GetController(), StringGetString((ATL.ba*)sSettingId));
+        return ControllerIsSynced(GetController(), StringGetString((ATL.ba*)sSettingId));
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2566,7 +2566,7 @@ namespace AcSettingSync
         {
             settingId = StringGetString((ATL.ba*)sSettingId);
         }
-        return aiv(GetController(), settingId);
+        return ControllerIsPending(GetController(), settingId);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2576,7 +2576,7 @@ namespace AcSettingSync
         {
             return false;
         }
-        return ajh(GetController(), sId);
+        return ControllerRegisterId(GetController(), sId);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2586,7 +2586,7 @@ namespace AcSettingSync
         {
             return false;
         }
-        return aji(GetController(), sId);
+        return ControllerUnregisterId(GetController(), sId);
     }
 
     internal static void ProxyNotifyUpload(DataSyncManagerProxy* proxy, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bStart)
@@ -2675,7 +2675,7 @@ namespace AcSettingSync
             AdDataSyncProvider* provider;
             try
             {
-                provider = buffer != null ? aoe(buffer) : null;
+                provider = buffer != null ? ProviderConstruct(buffer) : null;
                 constructed = true;
             }
             finally
@@ -2710,7 +2710,7 @@ namespace AcSettingSync
         ATL.az* folder = (ATL.az*)((byte*)provider + 16);
         if (StringIsEmpty((ATL.ba*)folder))
         {
-            api(provider, folder);
+            ProviderMakeLocalFolder(provider, folder);
         }
         return StringGetString((ATL.ba*)folder);
     }
@@ -2853,8 +2853,8 @@ namespace AcSettingSync
         if (bLogin)
         {
             ProviderReset(provider);
-            apn(provider);
-            if (!api(provider, (ATL.az*)((byte*)provider + 16)))
+            ProviderTakeSignedInUser(provider);
+            if (!ProviderMakeLocalFolder(provider, (ATL.az*)((byte*)provider + 16)))
             {
                 return false;
             }
@@ -2864,7 +2864,7 @@ namespace AcSettingSync
         {
             providerEvent = AcDataSyncProviderReactor.SyncProviderEvent.LoggedOut;
         }
-        app(provider, providerEvent);
+        ProviderNotifyReactors(provider, providerEvent);
         return true;
     }
 
@@ -2940,7 +2940,7 @@ namespace AcSettingSync
 
     internal static void RegisterExitHandler()
     {
-        _atexit_m((delegate*<void>)(&aqa));
+        _atexit_m((delegate*<void>)(&ReleaseProxyAndProvider));
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2995,7 +2995,7 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool NeedsNativeInitialization()
     {
-        return (aql() && !wv) || (aqm() && !wx && __native_startup_state == __enative_startup_state.__uninitialized);
+        return (DefaultDomainHasPerProcess() && !wv) || (DefaultDomainHasNative() && !wx && __native_startup_state == __enative_startup_state.__uninitialized);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -3043,7 +3043,7 @@ namespace AcSettingSync
     internal static void InitializeDefaultAppDomain(d.LanguageSupport* support)
     {
         GCHandleSetTarget((fq*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        aqp();
+        DefaultDomainInitialize();
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -3086,7 +3086,7 @@ namespace AcSettingSync
             RunAppExitCallbacks();
             if (lastDomain)
             {
-                arg();
+                DefaultDomainUninitialize();
             }
         }
     }
@@ -3102,7 +3102,7 @@ namespace AcSettingSync
             RunAppExitCallbacks();
             if (lastDomain)
             {
-                arg();
+                DefaultDomainUninitialize();
             }
         }
         catch (System.Exception nestedException)
@@ -3147,7 +3147,7 @@ namespace AcSettingSync
                 System.Threading.Interlocked.Increment(ref wy);
                 countIncremented = true;
             }
-            ard(support);
+            _Initialize(support);
         }
         catch (System.Exception exception)
         {
@@ -3217,7 +3217,7 @@ namespace AcSettingSync
     internal static void SetLockObject(object value)
     {
         LockHandle = null;
-        art(value);
+        AllocateLockHandle(value);
     }
 
     [System.Security.SecuritySafeCritical]
@@ -3225,7 +3225,7 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool IsLockInitialized()
     {
-        return aru() != null;
+        return GetLockObject() != null;
     }
 
     [System.Security.SecurityCritical]
@@ -3247,7 +3247,7 @@ namespace AcSettingSync
         LockReferenceCount = LockReferenceCount - 1;
         if (LockReferenceCount == 0)
         {
-            arv();
+            FreeLockHandle();
         }
     }
 
@@ -3255,14 +3255,14 @@ namespace AcSettingSync
     [System.Diagnostics.DebuggerStepThrough]
     internal static void EnterLock()
     {
-        System.Threading.Monitor.Enter(aru());
+        System.Threading.Monitor.Enter(GetLockObject());
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal static void ExitLock()
     {
-        System.Threading.Monitor.Exit(aru());
+        System.Threading.Monitor.Exit(GetLockObject());
     }
 
     [System.Security.SecurityCritical]

@@ -17,7 +17,7 @@ namespace SynSetClientU.Tests
         /// <summary>Ends the default domain as the last domain's unload does, and starts the module again.</summary>
         private static void Restart()
         {
-            Module1.arg();
+            Module1.DefaultDomainUninitialize();
             Assert.True(Module1.NeedsNativeInitialization());
             AcSettingSync.d.LanguageSupport support;
             Module1.LanguageSupportConstruct(&support);
@@ -35,8 +35,8 @@ namespace SynSetClientU.Tests
             Module1._atexit_m(&First);
             Module1._atexit_m(&Last);
             Assert.True(Module1.pn != null);
-            Module1.arg();
-            Module1.arg();
+            Module1.DefaultDomainUninitialize();
+            Module1.DefaultDomainUninitialize();
             Assert.Equal(new[] { "last", "first" }, Calls);
             Assert.True(Module1.pn == null && Module1.qu == null);
         }
@@ -51,7 +51,7 @@ namespace SynSetClientU.Tests
                 Assert.Equal(0, Module1._atexit_m(&Next));
             }
             Module1._atexit_m(&Last);
-            Module1.arg();
+            Module1.DefaultDomainUninitialize();
             Assert.Equal(42, Calls.Count);
             Assert.Equal("last", Calls[0]);
             Assert.Equal("first", Calls[41]);

@@ -33,7 +33,7 @@ namespace SynSetClientU.Tests
             System.Environment.SetEnvironmentVariable("SYNCSERVICES_CLOUD", Path.Combine(Folder, "cloud"));
             System.Environment.SetEnvironmentVariable("SYNCSERVICES_QUOTA", null);
             System.Environment.SetEnvironmentVariable("WEBSERVICES_USER", user);
-            Module1.aqa();
+            Module1.ReleaseProxyAndProvider();
         }
 
         internal string ConfigPath => Path.Combine(Folder, "user", "AcSettingSync.xml");
