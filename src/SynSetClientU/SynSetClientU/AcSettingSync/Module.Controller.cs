@@ -8,16 +8,16 @@ namespace AcSettingSync
     {
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static DataSyncController* op;
+    internal static DataSyncController* Controller;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static DataSyncManagerProxy* pn;
+    internal static DataSyncManagerProxy* ManagerProxy;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static AdDataSyncProvider* qu;
+    internal static AdDataSyncProvider* Provider;
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static AcWebServicesUIObserver* WebServicesObserver;
 
     internal static readonly char* ACAD_SYNC_PROVIDER_ID = (char*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni("AutoCAD360").ToPointer();
-    internal static readonly char* qr = (char*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni("AutoCAD/Settings/").ToPointer();
+    internal static readonly char* SettingsFolderPrefix = (char*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni("AutoCAD/Settings/").ToPointer();
 
     internal static readonly ObserverFunction[] ObserverFunctions = { ObserverOnLogin, ObserverOnLogout, ObserverOnLoginCanceled, ObserverOnUserChanged };
 

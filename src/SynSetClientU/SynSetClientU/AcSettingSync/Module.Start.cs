@@ -9,21 +9,21 @@ namespace AcSettingSync
     {
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static bool wv;
+    internal static bool DefaultDomainInitializedPerProcess;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static bool wx;
+    internal static bool DefaultDomainInitializedNative;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static bool xb;
+    internal static bool DefaultDomainInitializedNativeFromCctor;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static bool ww;
+    internal static bool DefaultDomainEntered;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static int wy;
+    internal static int AppDomainCount;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static uint xf;
+    internal static uint __exit_list_size;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static void** xg;
+    internal static void** __onexitbegin_m;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static void** xh;
+    internal static void** __onexitend_m;
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static __enative_startup_state __native_startup_state;
     [System.Runtime.CompilerServices.FixedAddressValueType]
@@ -308,10 +308,10 @@ namespace AcSettingSync
         _initatexit_m();
         RegisterExitHandler();
         __native_startup_state = __enative_startup_state.__initialized;
-        xb = true;
-        wx = true;
-        wv = true;
-        ww = true;
+        DefaultDomainInitializedNativeFromCctor = true;
+        DefaultDomainInitializedNative = true;
+        DefaultDomainInitializedPerProcess = true;
+        DefaultDomainEntered = true;
     }
 
     [System.Security.SecurityCritical]
@@ -361,9 +361,9 @@ namespace AcSettingSync
     [System.Security.SecurityCritical]
     internal static int _atexit_m(delegate*<void> func)
     {
-        fixed (uint* size = &xf)
-        fixed (void*** end = &xh)
-        fixed (void*** begin = &xg)
+        fixed (uint* size = &__exit_list_size)
+        fixed (void*** end = &__onexitend_m)
+        fixed (void*** begin = &__onexitbegin_m)
         {
             return _atexit_helper(func, size, end, begin);
         }
@@ -397,8 +397,8 @@ namespace AcSettingSync
     [System.Security.SecurityCritical]
     internal static void _exit_callback()
     {
-        fixed (void*** begin = &xg)
-        fixed (void*** end = &xh)
+        fixed (void*** begin = &__onexitbegin_m)
+        fixed (void*** end = &__onexitend_m)
         {
             RunExitList(begin, end);
         }
@@ -416,15 +416,15 @@ namespace AcSettingSync
 
     internal static void ReleaseProxyAndProvider()
     {
-        if (pn != null)
+        if (ManagerProxy != null)
         {
-            delete((void*)pn);
-            pn = null;
+            delete((void*)ManagerProxy);
+            ManagerProxy = null;
         }
-        if (qu != null)
+        if (Provider != null)
         {
-            delete((void*)qu);
-            qu = null;
+            delete((void*)Provider);
+            Provider = null;
         }
     }
 

@@ -7,7 +7,7 @@ namespace AcSettingSync
     internal sealed unsafe partial class Module1
     {
 
-    internal static readonly int* xl = (int*)System.Runtime.InteropServices.GCHandle.Alloc(new int[] { -1 }, System.Runtime.InteropServices.GCHandleType.Pinned).AddrOfPinnedObject().ToPointer();
+    internal static readonly int* hFileNull = (int*)System.Runtime.InteropServices.GCHandle.Alloc(new int[] { -1 }, System.Runtime.InteropServices.GCHandleType.Pinned).AddrOfPinnedObject().ToPointer();
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -388,7 +388,7 @@ namespace AcSettingSync
 
     internal static void LogWriteEvent(DataSyncLog* log, DataSyncLog.EventType eventType, int nValue)
     {
-        if (*(int*)((byte*)log + 4) == *xl)
+        if (*(int*)((byte*)log + 4) == *hFileNull)
         {
             return;
         }

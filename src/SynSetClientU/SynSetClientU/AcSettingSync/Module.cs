@@ -2012,18 +2012,18 @@ namespace AcSettingSync
 
     internal static void ReleaseController()
     {
-        if (op != null)
+        if (Controller != null)
         {
-            DataSyncController* controller = op;
-            ControllerDestruct(op);
+            DataSyncController* controller = Controller;
+            ControllerDestruct(Controller);
             delete((void*)controller);
-            op = null;
+            Controller = null;
         }
     }
 
     internal static DataSyncController* GetController()
     {
-        if (op == null)
+        if (Controller == null)
         {
             DataSyncController* buffer = (DataSyncController*)@new(56u);
             bool constructed = false;
@@ -2040,9 +2040,9 @@ namespace AcSettingSync
                     delete((void*)buffer);
                 }
             }
-            op = controller;
+            Controller = controller;
         }
-        return op;
+        return Controller;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2355,7 +2355,7 @@ namespace AcSettingSync
         }
         StringEmpty((ATL.ba*)((byte*)synchronizer + 12));
         StringEmpty((ATL.ba*)((byte*)synchronizer + 16));
-        if (*(int*)((byte*)synchronizer + 32) != *(int*)xl)
+        if (*(int*)((byte*)synchronizer + 32) != *(int*)hFileNull)
         {
             LogClose((DataSyncLog*)((byte*)synchronizer + 28));
         }
@@ -2373,7 +2373,7 @@ namespace AcSettingSync
 
     internal static DataSyncManagerProxy* GetManagerProxy()
     {
-        if (pn == null)
+        if (ManagerProxy == null)
         {
             DataSyncManagerProxy* buffer = (DataSyncManagerProxy*)@new(28u);
             bool constructed = false;
@@ -2390,9 +2390,9 @@ namespace AcSettingSync
                     delete((void*)buffer);
                 }
             }
-            pn = proxy;
+            ManagerProxy = proxy;
         }
-        return pn;
+        return ManagerProxy;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2668,7 +2668,7 @@ namespace AcSettingSync
 
     internal static AdDataSyncProvider* GetProvider()
     {
-        if (qu == null)
+        if (Provider == null)
         {
             AdDataSyncProvider* buffer = (AdDataSyncProvider*)@new(72u);
             bool constructed = false;
@@ -2685,9 +2685,9 @@ namespace AcSettingSync
                     delete((void*)buffer);
                 }
             }
-            qu = provider;
+            Provider = provider;
         }
-        return qu;
+        return Provider;
     }
 
     internal static ATL.az* ProviderGetRootFolder(AdDataSyncProvider* provider)
@@ -2873,7 +2873,7 @@ namespace AcSettingSync
     {
         StringAssign((ATL.az*)((byte*)provider + 12), sUpi);
         ATL.az* userFolder = (ATL.az*)((byte*)provider + 32);
-        StringAssign(userFolder, qr);
+        StringAssign(userFolder, SettingsFolderPrefix);
         StringAppend(userFolder, (ATL.ba*)sUpi);
         return true;
     }
@@ -2995,13 +2995,13 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool NeedsNativeInitialization()
     {
-        return (DefaultDomainHasPerProcess() && !wv) || (DefaultDomainHasNative() && !wx && __native_startup_state == __enative_startup_state.__uninitialized);
+        return (DefaultDomainHasPerProcess() && !DefaultDomainInitializedPerProcess) || (DefaultDomainHasNative() && !DefaultDomainInitializedNative && __native_startup_state == __enative_startup_state.__uninitialized);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool IsModuleInitialized()
     {
-        return ww;
+        return DefaultDomainEntered;
     }
 
     internal static void ResetInitialized()
@@ -3064,14 +3064,14 @@ namespace AcSettingSync
     internal static int UninitializeDefaultDomain(void* cookie)
     {
         _exit_callback();
-        wv = false;
-        if (xb)
+        DefaultDomainInitializedPerProcess = false;
+        if (DefaultDomainInitializedNativeFromCctor)
         {
             _cexit();
             __native_startup_state = __enative_startup_state.__uninitialized;
-            xb = false;
+            DefaultDomainInitializedNativeFromCctor = false;
         }
-        wx = false;
+        DefaultDomainInitializedNative = false;
         return 0;
     }
 
@@ -3082,7 +3082,7 @@ namespace AcSettingSync
     {
         if (Initialized != 0 && System.Threading.Interlocked.Exchange(ref Uninitialized, 1) == 0)
         {
-            bool lastDomain = System.Threading.Interlocked.Decrement(ref wy) == 0;
+            bool lastDomain = System.Threading.Interlocked.Decrement(ref AppDomainCount) == 0;
             RunAppExitCallbacks();
             if (lastDomain)
             {
@@ -3098,7 +3098,7 @@ namespace AcSettingSync
     {
         try
         {
-            bool lastDomain = System.Threading.Interlocked.Decrement(ref wy) == 0;
+            bool lastDomain = System.Threading.Interlocked.Decrement(ref AppDomainCount) == 0;
             RunAppExitCallbacks();
             if (lastDomain)
             {
@@ -3144,7 +3144,7 @@ namespace AcSettingSync
             }
             finally
             {
-                System.Threading.Interlocked.Increment(ref wy);
+                System.Threading.Interlocked.Increment(ref AppDomainCount);
                 countIncremented = true;
             }
             _Initialize(support);
@@ -3376,9 +3376,9 @@ namespace AcSettingSync
         if (InitializeLock())
         {
             System.IntPtr list = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-            xg = (void**)EncodePointer(list.ToPointer());
-            xh = xg;
-            xf = 32u;
+            __onexitbegin_m = (void**)EncodePointer(list.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             result = 1;
         }
         return result;

@@ -34,11 +34,11 @@ namespace SynSetClientU.Tests
             new Session().Run();
             Module1._atexit_m(&First);
             Module1._atexit_m(&Last);
-            Assert.True(Module1.pn != null);
+            Assert.True(Module1.ManagerProxy != null);
             Module1.DefaultDomainUninitialize();
             Module1.DefaultDomainUninitialize();
             Assert.Equal(new[] { "last", "first" }, Calls);
-            Assert.True(Module1.pn == null && Module1.qu == null);
+            Assert.True(Module1.ManagerProxy == null && Module1.Provider == null);
         }
 
         [Fact]
