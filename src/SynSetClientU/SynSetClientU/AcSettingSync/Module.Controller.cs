@@ -205,10 +205,10 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ControllerRegisterId(DataSyncController* controller, ATL.az* sId)
+    internal static bool ControllerRegisterId(DataSyncController* controller, ATL.CStringT* sId)
     {
         dn* registered = *(dn**)((byte*)controller + 44);
-        if (AcStringArrayFind(registered, StringGetString((ATL.ba*)sId)) < 0)
+        if (AcStringArrayFind(registered, StringGetString((ATL.CSimpleStringT*)sId)) < 0)
         {
             AcString id;
             AcStringConstruct(&id, sId);
@@ -225,10 +225,10 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ControllerUnregisterId(DataSyncController* controller, ATL.az* sId)
+    internal static bool ControllerUnregisterId(DataSyncController* controller, ATL.CStringT* sId)
     {
         dn* registered = *(dn**)((byte*)controller + 44);
-        int index = AcStringArrayFind(registered, StringGetString((ATL.ba*)sId));
+        int index = AcStringArrayFind(registered, StringGetString((ATL.CSimpleStringT*)sId));
         if (index < 0)
         {
             return false;
@@ -261,7 +261,7 @@ namespace AcSettingSync
         AdDataSyncProvider* provider = *(AdDataSyncProvider**)controller;
         Autodesk.SyncServices.SyncManager* manager = GetSyncManager();
         Autodesk.SyncServices.Global.SynchronizationStatus status;
-        if (provider != null && manager != null && SyncManagerGetStatus(manager, StringGetString((ATL.ba*)((byte*)provider + 16)), &status) && *((byte*)provider + 44) != (byte)status)
+        if (provider != null && manager != null && SyncManagerGetStatus(manager, StringGetString((ATL.CSimpleStringT*)((byte*)provider + 16)), &status) && *((byte*)provider + 44) != (byte)status)
         {
             *((byte*)provider + 44) = (byte)status;
             ProviderOnStatusChanged(provider, (AcDataSync.SyncStatus)status);
@@ -372,7 +372,7 @@ namespace AcSettingSync
         *(int*)((byte*)provider + 4) = 0;
         for (int offset = 8; offset <= 40; offset += 4)
         {
-            StringConstruct((ATL.az*)((byte*)provider + offset));
+            StringConstruct((ATL.CStringT*)((byte*)provider + offset));
         }
         *(int*)((byte*)provider + 44) = 0;
         *(void**)((byte*)provider + 48) = null;
@@ -382,18 +382,18 @@ namespace AcSettingSync
 
     /// <summary>The local folder: the root folder of the sync service and the user's folder.</summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProviderMakeLocalFolder(AdDataSyncProvider* provider, ATL.az* sFolder)
+    internal static bool ProviderMakeLocalFolder(AdDataSyncProvider* provider, ATL.CStringT* sFolder)
     {
-        ATL.az* root = ProviderGetRootFolder(provider);
-        ATL.az* userFolder = (ATL.az*)((byte*)provider + 32);
-        if (StringIsEmpty((ATL.ba*)root) || StringIsEmpty((ATL.ba*)userFolder))
+        ATL.CStringT* root = ProviderGetRootFolder(provider);
+        ATL.CStringT* userFolder = (ATL.CStringT*)((byte*)provider + 32);
+        if (StringIsEmpty((ATL.CSimpleStringT*)root) || StringIsEmpty((ATL.CSimpleStringT*)userFolder))
         {
             return false;
         }
-        char* buffer = StringGetBuffer((ATL.ba*)sFolder, StringGetLength((ATL.ba*)root) + StringGetLength((ATL.ba*)userFolder) + 1);
-        lstrcpyW(buffer, StringGetString((ATL.ba*)root));
-        PathAppendW(buffer, StringGetString((ATL.ba*)userFolder));
-        StringReleaseBuffer((ATL.ba*)sFolder, -1);
+        char* buffer = StringGetBuffer((ATL.CSimpleStringT*)sFolder, StringGetLength((ATL.CSimpleStringT*)root) + StringGetLength((ATL.CSimpleStringT*)userFolder) + 1);
+        lstrcpyW(buffer, StringGetString((ATL.CSimpleStringT*)root));
+        PathAppendW(buffer, StringGetString((ATL.CSimpleStringT*)userFolder));
+        StringReleaseBuffer((ATL.CSimpleStringT*)sFolder, -1);
         return true;
     }
 
@@ -404,12 +404,12 @@ namespace AcSettingSync
         {
             return;
         }
-        ATL.az upi;
+        ATL.CStringT upi;
         StringConstruct(&upi);
         try
         {
-            WebServicesGetUserId(manager, StringGetBuffer((ATL.ba*)&upi, 260), 260);
-            StringReleaseBuffer((ATL.ba*)&upi, -1);
+            WebServicesGetUserId(manager, StringGetBuffer((ATL.CSimpleStringT*)&upi, 260), 260);
+            StringReleaseBuffer((ATL.CSimpleStringT*)&upi, -1);
             ProviderSetUser(provider, &upi);
         }
         finally

@@ -127,8 +127,8 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProxyInitialize(DataSyncManagerProxy* proxy, char* pszCommandLine)
     {
-        ATL.az commandLine;
-        ATL.az configFilePath;
+        ATL.CStringT commandLine;
+        ATL.CStringT configFilePath;
         StringConstruct(&commandLine);
         StringConstruct(&configFilePath);
         try
@@ -139,7 +139,7 @@ namespace AcSettingSync
             fixed (char* hwndOption = "/hwnd", configOption = "/config")
             {
                 char* option = null;
-                for (char* token = wcstok_s(StringGetBuffer((ATL.ba*)&commandLine, 0), separators, &context); token != null; token = wcstok_s(null, separators, &context))
+                for (char* token = wcstok_s(StringGetBuffer((ATL.CSimpleStringT*)&commandLine, 0), separators, &context); token != null; token = wcstok_s(null, separators, &context))
                 {
                     if (option != null && lstrcmpW(option, hwndOption) == 0)
                     {
@@ -147,8 +147,8 @@ namespace AcSettingSync
                     }
                     else if (option != null && lstrcmpW(option, configOption) == 0)
                     {
-                        GetFullPathNameW(token, 4096u, StringGetBuffer((ATL.ba*)&configFilePath, 4096), null);
-                        StringReleaseBuffer((ATL.ba*)&configFilePath, -1);
+                        GetFullPathNameW(token, 4096u, StringGetBuffer((ATL.CSimpleStringT*)&configFilePath, 4096), null);
+                        StringReleaseBuffer((ATL.CSimpleStringT*)&configFilePath, -1);
                     }
                     option = token;
                 }
@@ -165,7 +165,7 @@ namespace AcSettingSync
             }
             SetTimer(*(HWND__**)window, 1u, 1000u, null);
             ProxyStart(proxy);
-            if (!StringIsEmpty((ATL.ba*)&configFilePath))
+            if (!StringIsEmpty((ATL.CSimpleStringT*)&configFilePath))
             {
                 return ControllerLoadConfiguration(GetController(), &configFilePath);
             }
@@ -239,7 +239,7 @@ namespace AcSettingSync
     internal static int CommWndOnRequest(CDataSyncCommWnd* window, uint message, uint wParam, int lParam)
     {
         DataSyncManagerProxy* proxy = GetManagerProxy();
-        ATL.az* sSettingId = (ATL.az*)(&lParam);
+        ATL.CStringT* sSettingId = (ATL.CStringT*)(&lParam);
         bool result;
         switch (message)
         {
@@ -270,11 +270,11 @@ namespace AcSettingSync
             case 1222u: result = ProviderLogout(ControllerGetProvider(GetController()), *(HWND__**)((byte*)proxy + 4)); break;
             case 1223u: result = ProxySetUser(proxy, sSettingId); break;
             case 1224u:
-                AddPendingSetting(StringGetString((ATL.ba*)sSettingId));
+                AddPendingSetting(StringGetString((ATL.CSimpleStringT*)sSettingId));
                 result = true;
                 break;
             default:
-                RemovePendingSetting(StringGetString((ATL.ba*)sSettingId));
+                RemovePendingSetting(StringGetString((ATL.CSimpleStringT*)sSettingId));
                 result = true;
                 break;
         }

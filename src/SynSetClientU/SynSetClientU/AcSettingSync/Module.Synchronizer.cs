@@ -20,7 +20,7 @@ namespace AcSettingSync
         *(AcDataSettingSynchronizer**)((byte*)synchronizer + 4) = settingSynchronizer;
         for (int offset = 12; offset <= 24; offset += 4)
         {
-            StringConstruct((ATL.az*)((byte*)synchronizer + offset));
+            StringConstruct((ATL.CStringT*)((byte*)synchronizer + offset));
         }
         LogConstruct((DataSyncLog*)((byte*)synchronizer + 28));
         *((byte*)synchronizer + 36) = 0;
@@ -34,7 +34,7 @@ namespace AcSettingSync
         LogDestruct((DataSyncLog*)((byte*)synchronizer + 28));
         for (int offset = 12; offset <= 24; offset += 4)
         {
-            StringDestruct((ATL.az*)((byte*)synchronizer + offset));
+            StringDestruct((ATL.CStringT*)((byte*)synchronizer + offset));
         }
         delete(*(void**)((byte*)synchronizer + 4));
     }
@@ -44,7 +44,7 @@ namespace AcSettingSync
     {
         DataSyncController* controller = GetController();
         AdDataSyncProvider* provider = ControllerGetProvider(controller);
-        char* storageFolder = StringGetString((ATL.ba*)((byte*)synchronizer + 12));
+        char* storageFolder = StringGetString((ATL.CSimpleStringT*)((byte*)synchronizer + 12));
         long quota;
         long used;
         bool result = false;
@@ -52,7 +52,7 @@ namespace AcSettingSync
         {
             int nModifier = 0;
             *((byte*)controller + 24) = 1;
-            result = SynchronizerTransfer(*(AcDataSettingSynchronizer**)((byte*)synchronizer + 4), AcDataSync.TransferType.Upload, SynchronizerGetSetting(synchronizer), storageFolder, StringGetString((ATL.ba*)((byte*)synchronizer + 16)), pszSettingId, false, &nModifier);
+            result = SynchronizerTransfer(*(AcDataSettingSynchronizer**)((byte*)synchronizer + 4), AcDataSync.TransferType.Upload, SynchronizerGetSetting(synchronizer), storageFolder, StringGetString((ATL.CSimpleStringT*)((byte*)synchronizer + 16)), pszSettingId, false, &nModifier);
             *((byte*)controller + 24) = 0;
             *((byte*)synchronizer + 36) = 0;
             if (nModifier > 0)
@@ -71,7 +71,7 @@ namespace AcSettingSync
         ProviderSyncNow(ControllerGetProvider(controller));
         int nModifier = 0;
         *((byte*)controller + 24) = 1;
-        bool result = SynchronizerTransfer(*(AcDataSettingSynchronizer**)((byte*)synchronizer + 4), AcDataSync.TransferType.Download, SynchronizerGetSetting(synchronizer), StringGetString((ATL.ba*)((byte*)synchronizer + 12)), StringGetString((ATL.ba*)((byte*)synchronizer + 16)), pszSettingId, false, &nModifier);
+        bool result = SynchronizerTransfer(*(AcDataSettingSynchronizer**)((byte*)synchronizer + 4), AcDataSync.TransferType.Download, SynchronizerGetSetting(synchronizer), StringGetString((ATL.CSimpleStringT*)((byte*)synchronizer + 12)), StringGetString((ATL.CSimpleStringT*)((byte*)synchronizer + 16)), pszSettingId, false, &nModifier);
         *((byte*)controller + 24) = 0;
         *((byte*)synchronizer + 36) = 0;
         ControllerNotifyRefresh(controller);
@@ -85,8 +85,8 @@ namespace AcSettingSync
         DataSyncController* controller = GetController();
         AdDataSyncProvider* provider = ControllerGetProvider(controller);
         AcDataSettingSynchronizer* settingSynchronizer = *(AcDataSettingSynchronizer**)((byte*)synchronizer + 4);
-        char* storageFolder = StringGetString((ATL.ba*)((byte*)synchronizer + 12));
-        char* userSettingsFolder = StringGetString((ATL.ba*)((byte*)synchronizer + 16));
+        char* storageFolder = StringGetString((ATL.CSimpleStringT*)((byte*)synchronizer + 12));
+        char* userSettingsFolder = StringGetString((ATL.CSimpleStringT*)((byte*)synchronizer + 16));
         int nDownloaded = 0;
         int nUploaded = 0;
         ProviderSyncNow(provider);
@@ -123,14 +123,14 @@ namespace AcSettingSync
     internal static bool SynchronizerRemoveSetting(AcDataSynchronizer* synchronizer, char* pszSettingId)
     {
         AcDataSyncSetting* setting = SynchronizerGetSetting(synchronizer);
-        char* storageFolder = StringGetString((ATL.ba*)((byte*)synchronizer + 12));
+        char* storageFolder = StringGetString((ATL.CSimpleStringT*)((byte*)synchronizer + 12));
         if (setting == null || *storageFolder == '\0')
         {
             return false;
         }
         bool found = false;
         int nRemoved = 0;
-        ATL.az path;
+        ATL.CStringT path;
         StringConstruct(&path);
         try
         {
@@ -147,7 +147,7 @@ namespace AcSettingSync
                 for (int sourceIndex = 0; sourceIndex < SourceArrayCount(sources); sourceIndex++)
                 {
                     SourceGetFullPath(storageFolder, *SourceArrayElementAt(sources, sourceIndex), &path);
-                    if (DeleteFileW(StringGetString((ATL.ba*)&path)) != 0)
+                    if (DeleteFileW(StringGetString((ATL.CSimpleStringT*)&path)) != 0)
                     {
                         nRemoved++;
                     }
@@ -182,15 +182,15 @@ namespace AcSettingSync
     internal static bool SynchronizerGetModifier(AcDataSynchronizer* synchronizer, char* pszSettingId, int* nModifier)
     {
         AcDataSyncSetting* setting = SynchronizerGetSetting(synchronizer);
-        char* storageFolder = StringGetString((ATL.ba*)((byte*)synchronizer + 12));
-        char* userSettingsFolder = StringGetString((ATL.ba*)((byte*)synchronizer + 16));
+        char* storageFolder = StringGetString((ATL.CSimpleStringT*)((byte*)synchronizer + 12));
+        char* userSettingsFolder = StringGetString((ATL.CSimpleStringT*)((byte*)synchronizer + 16));
         if (setting == null || *storageFolder == '\0')
         {
             return false;
         }
         bool found = false;
-        ATL.az userPath;
-        ATL.az storedPath;
+        ATL.CStringT userPath;
+        ATL.CStringT storedPath;
         StringConstruct(&userPath);
         StringConstruct(&storedPath);
         try
@@ -214,8 +214,8 @@ namespace AcSettingSync
                     CFileStatus storedStatus;
                     FileStatusConstruct(&userStatus);
                     FileStatusConstruct(&storedStatus);
-                    bool userExists = FileGetStatus(StringGetString((ATL.ba*)&userPath), &userStatus);
-                    bool storedExists = FileGetStatus(StringGetString((ATL.ba*)&storedPath), &storedStatus);
+                    bool userExists = FileGetStatus(StringGetString((ATL.CSimpleStringT*)&userPath), &userStatus);
+                    bool storedExists = FileGetStatus(StringGetString((ATL.CSimpleStringT*)&storedPath), &storedStatus);
                     if (userExists != storedExists || *(long*)((byte*)&userStatus + 8) != *(long*)((byte*)&storedStatus + 8) || *(long*)((byte*)&userStatus + 24) != *(long*)((byte*)&storedStatus + 24))
                     {
                         (*nModifier)++;
@@ -234,38 +234,38 @@ namespace AcSettingSync
     /// <summary>Loads the configuration file: the user settings folder is its folder, the local
     /// storage folder the provider's (once signed in), and the log is kept beside it.</summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool SynchronizerLoadConfiguration(AcDataSynchronizer* synchronizer, ATL.az* sConfigFilePath)
+    internal static bool SynchronizerLoadConfiguration(AcDataSynchronizer* synchronizer, ATL.CStringT* sConfigFilePath)
     {
         SynchronizerReset(synchronizer);
-        StringAssign((ATL.az*)((byte*)synchronizer + 20), sConfigFilePath);
-        ATL.az* userSettingsFolder = (ATL.az*)((byte*)synchronizer + 16);
+        StringAssign((ATL.CStringT*)((byte*)synchronizer + 20), sConfigFilePath);
+        ATL.CStringT* userSettingsFolder = (ATL.CStringT*)((byte*)synchronizer + 16);
         StringAssign(userSettingsFolder, sConfigFilePath);
-        PathRemoveFileSpecW(StringGetBuffer((ATL.ba*)userSettingsFolder, 0));
-        StringReleaseBuffer((ATL.ba*)userSettingsFolder, -1);
+        PathRemoveFileSpecW(StringGetBuffer((ATL.CSimpleStringT*)userSettingsFolder, 0));
+        StringReleaseBuffer((ATL.CSimpleStringT*)userSettingsFolder, -1);
         AdDataSyncProvider* provider = ControllerGetProvider(GetController());
         if (ProviderIsLoggedIn(provider))
         {
-            StringAssign((ATL.az*)((byte*)synchronizer + 12), ProviderGetLocalFolder(provider));
+            StringAssign((ATL.CStringT*)((byte*)synchronizer + 12), ProviderGetLocalFolder(provider));
         }
-        ATL.az logPath;
+        ATL.CStringT logPath;
         StringConstruct(&logPath);
         try
         {
             fixed (char* logName = "AcSettingSync.log")
             {
-                char* buffer = StringGetBuffer((ATL.ba*)&logPath, StringGetLength((ATL.ba*)userSettingsFolder) + 18);
-                lstrcpyW(buffer, StringGetString((ATL.ba*)userSettingsFolder));
+                char* buffer = StringGetBuffer((ATL.CSimpleStringT*)&logPath, StringGetLength((ATL.CSimpleStringT*)userSettingsFolder) + 18);
+                lstrcpyW(buffer, StringGetString((ATL.CSimpleStringT*)userSettingsFolder));
                 PathAppendW(buffer, logName);
-                StringReleaseBuffer((ATL.ba*)&logPath, -1);
+                StringReleaseBuffer((ATL.CSimpleStringT*)&logPath, -1);
             }
-            LogOpen((DataSyncLog*)((byte*)synchronizer + 28), StringGetString((ATL.ba*)&logPath));
+            LogOpen((DataSyncLog*)((byte*)synchronizer + 28), StringGetString((ATL.CSimpleStringT*)&logPath));
         }
         finally
         {
             StringDestruct(&logPath);
         }
         AcDataSyncSetting* setting = SettingConstruct((AcDataSyncSetting*)@new(16u));
-        if (!SettingLoad(setting, StringGetString((ATL.ba*)sConfigFilePath)))
+        if (!SettingLoad(setting, StringGetString((ATL.CSimpleStringT*)sConfigFilePath)))
         {
             SettingDestruct(setting);
             delete((void*)setting);
@@ -284,11 +284,11 @@ namespace AcSettingSync
     {
         if (syncEvent == AcDataSyncProviderReactor.SyncProviderEvent.LoggedIn)
         {
-            StringAssign((ATL.az*)((byte*)synchronizer + 12), ProviderGetLocalFolder(ControllerGetProvider(GetController())));
+            StringAssign((ATL.CStringT*)((byte*)synchronizer + 12), ProviderGetLocalFolder(ControllerGetProvider(GetController())));
         }
         else
         {
-            StringEmpty((ATL.ba*)((byte*)synchronizer + 12));
+            StringEmpty((ATL.CSimpleStringT*)((byte*)synchronizer + 12));
         }
     }
 
@@ -305,8 +305,8 @@ namespace AcSettingSync
         char* fromFolder = transferType == AcDataSync.TransferType.Upload ? pszUserSettingsFolder : pszLocalStorageFolder;
         char* toFolder = transferType == AcDataSync.TransferType.Upload ? pszLocalStorageFolder : pszUserSettingsFolder;
         bool result = true;
-        ATL.az fromPath;
-        ATL.az toPath;
+        ATL.CStringT fromPath;
+        ATL.CStringT toPath;
         StringConstruct(&fromPath);
         StringConstruct(&toPath);
         try
@@ -346,44 +346,44 @@ namespace AcSettingSync
         return result;
     }
 
-    internal static void SourceGetFullPath(char* pszFolder, AcDataSyncSource* source, ATL.az* sPath)
+    internal static void SourceGetFullPath(char* pszFolder, AcDataSyncSource* source, ATL.CStringT* sPath)
     {
         char* relativePath = DataSyncSourceGetPath(source);
-        char* buffer = StringGetBuffer((ATL.ba*)sPath, lstrlenW(pszFolder) + lstrlenW(relativePath) + 1);
+        char* buffer = StringGetBuffer((ATL.CSimpleStringT*)sPath, lstrlenW(pszFolder) + lstrlenW(relativePath) + 1);
         lstrcpyW(buffer, pszFolder);
         PathAppendW(buffer, relativePath);
-        StringReleaseBuffer((ATL.ba*)sPath, -1);
+        StringReleaseBuffer((ATL.CSimpleStringT*)sPath, -1);
     }
 
     /// <summary>Copies the file when the target is missing or older: 1 copied, 0 not, -1 failed.</summary>
-    internal static int CopyNewerFile(ATL.az* sFromPath, ATL.az* sToPath)
+    internal static int CopyNewerFile(ATL.CStringT* sFromPath, ATL.CStringT* sToPath)
     {
         CFileStatus fromStatus;
         CFileStatus toStatus;
         FileStatusConstruct(&fromStatus);
         FileStatusConstruct(&toStatus);
-        if (!FileGetStatus(StringGetString((ATL.ba*)sFromPath), &fromStatus))
+        if (!FileGetStatus(StringGetString((ATL.CSimpleStringT*)sFromPath), &fromStatus))
         {
             return 0;
         }
-        if (FileGetStatus(StringGetString((ATL.ba*)sToPath), &toStatus) && *(long*)((byte*)&toStatus + 8) >= *(long*)((byte*)&fromStatus + 8))
+        if (FileGetStatus(StringGetString((ATL.CSimpleStringT*)sToPath), &toStatus) && *(long*)((byte*)&toStatus + 8) >= *(long*)((byte*)&fromStatus + 8))
         {
             return 0;
         }
-        ATL.az folder;
+        ATL.CStringT folder;
         StringConstruct(&folder);
         try
         {
             StringAssign(&folder, sToPath);
-            PathRemoveFileSpecW(StringGetBuffer((ATL.ba*)&folder, 0));
-            StringReleaseBuffer((ATL.ba*)&folder, -1);
-            SHCreateDirectoryExW(null, StringGetString((ATL.ba*)&folder), null);
+            PathRemoveFileSpecW(StringGetBuffer((ATL.CSimpleStringT*)&folder, 0));
+            StringReleaseBuffer((ATL.CSimpleStringT*)&folder, -1);
+            SHCreateDirectoryExW(null, StringGetString((ATL.CSimpleStringT*)&folder), null);
         }
         finally
         {
             StringDestruct(&folder);
         }
-        return CopyFileW(StringGetString((ATL.ba*)sFromPath), StringGetString((ATL.ba*)sToPath), 0) != 0 ? 1 : -1;
+        return CopyFileW(StringGetString((ATL.CSimpleStringT*)sFromPath), StringGetString((ATL.CSimpleStringT*)sToPath), 0) != 0 ? 1 : -1;
     }
 
     internal static void LogWriteEvent(DataSyncLog* log, DataSyncLog.EventType eventType, int nValue)
@@ -415,12 +415,12 @@ namespace AcSettingSync
             for (int sourceIndex = 0; sourceIndex < SourceArrayCount(sources); sourceIndex++)
             {
                 AcDataSyncSource* source = *SourceArrayElementAt(sources, sourceIndex);
-                StringDestruct((ATL.az*)source);
-                StringDestruct((ATL.az*)((byte*)source + 4));
+                StringDestruct((ATL.CStringT*)source);
+                StringDestruct((ATL.CStringT*)((byte*)source + 4));
                 delete((void*)source);
             }
             ItemSettingArrayFree((dm*)sources);
-            StringDestruct((ATL.az*)item);
+            StringDestruct((ATL.CStringT*)item);
             delete((void*)item);
         }
         ItemSettingArrayFree(items);
@@ -443,8 +443,8 @@ namespace AcSettingSync
         foreach (System.Xml.XmlElement itemElement in document.SelectNodes("/DataSyncSetting/Item"))
         {
             AcDataSyncItemSetting* item = (AcDataSyncItemSetting*)@new(24u);
-            StringConstruct((ATL.az*)item);
-            AssignAttribute((ATL.az*)item, itemElement, "Id");
+            StringConstruct((ATL.CStringT*)item);
+            AssignAttribute((ATL.CStringT*)item, itemElement, "Id");
             *((byte*)item + 4) = (byte)(itemElement.GetAttribute("Enabled") == "1" ? 1 : 0);
             *((byte*)item + 5) = (byte)(itemElement.GetAttribute("Selected") == "1" ? 1 : 0);
             *(void**)((byte*)item + 8) = null;
@@ -452,10 +452,10 @@ namespace AcSettingSync
             foreach (System.Xml.XmlElement sourceElement in itemElement.SelectNodes("Source"))
             {
                 AcDataSyncSource* source = (AcDataSyncSource*)@new(8u);
-                StringConstruct((ATL.az*)source);
-                StringConstruct((ATL.az*)((byte*)source + 4));
-                AssignAttribute((ATL.az*)source, sourceElement, "Id");
-                AssignAttribute((ATL.az*)((byte*)source + 4), sourceElement, "Path");
+                StringConstruct((ATL.CStringT*)source);
+                StringConstruct((ATL.CStringT*)((byte*)source + 4));
+                AssignAttribute((ATL.CStringT*)source, sourceElement, "Id");
+                AssignAttribute((ATL.CStringT*)((byte*)source + 4), sourceElement, "Path");
                 dm* sources = (dm*)ItemSettingGetSources(item);
                 ItemSettingArrayInsertAt(sources, ItemSettingArrayCount(sources), (AcDataSyncItemSetting**)&source);
             }
@@ -464,7 +464,7 @@ namespace AcSettingSync
         return true;
     }
 
-    internal static void AssignAttribute(ATL.az* text, System.Xml.XmlElement element, string name)
+    internal static void AssignAttribute(ATL.CStringT* text, System.Xml.XmlElement element, string name)
     {
         fixed (char* value = element.GetAttribute(name))
         {
@@ -479,7 +479,7 @@ namespace AcSettingSync
 
     internal static char* ItemSettingGetId(AcDataSyncItemSetting* item)
     {
-        return StringGetString((ATL.ba*)item);
+        return StringGetString((ATL.CSimpleStringT*)item);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -501,7 +501,7 @@ namespace AcSettingSync
 
     internal static char* DataSyncSourceGetPath(AcDataSyncSource* source)
     {
-        return StringGetString((ATL.ba*)((byte*)source + 4));
+        return StringGetString((ATL.CSimpleStringT*)((byte*)source + 4));
     }
 
     internal static DataSyncLog* LogConstruct(DataSyncLog* log)

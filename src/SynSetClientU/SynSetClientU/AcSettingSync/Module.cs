@@ -63,31 +63,31 @@ namespace AcSettingSync
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)]
-    internal static extern char StringGetAt(ATL.ba /* ATL::CSimpleStringT<System::Char16,0>*/* p0, int p1);
+    internal static extern char StringGetAt(ATL.CSimpleStringT /* ATL::CSimpleStringT<System::Char16,0>*/* p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int StringFind(ATL.az* p0, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char p1, int p2);
+    internal static extern int StringFind(ATL.CStringT* p0, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char p1, int p2);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int StringReverseFind(ATL.az* p0, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char p1);
+    internal static extern int StringReverseFind(ATL.CStringT* p0, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringTrimRight(ATL.az* p0);
+    internal static extern ATL.CStringT* StringTrimRight(ATL.CStringT* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringTrimLeft(ATL.az* p0);
+    internal static extern ATL.CStringT* StringTrimLeft(ATL.CStringT* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringLeft(ATL.az* p0, ATL.az* p1, int p2);
+    internal static extern ATL.CStringT* StringLeft(ATL.CStringT* p0, ATL.CStringT* p1, int p2);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringRight(ATL.az* p0, ATL.az* p1, int p2);
+    internal static extern ATL.CStringT* StringRight(ATL.CStringT* p0, ATL.CStringT* p1, int p2);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -159,7 +159,7 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int StringCompare(ATL.az /* ATL::CStringT<System::Char16,class StrTraitMFC_DLL<System::Char16,class ATL::ChTraitsCRT<System::Char16> > >*/* p0, char* p1);
+    internal static extern int StringCompare(ATL.CStringT /* ATL::CStringT<System::Char16,class StrTraitMFC_DLL<System::Char16,class ATL::ChTraitsCRT<System::Char16> > >*/* p0, char* p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -175,37 +175,37 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringAppend(ATL.az* p0, ATL.ba* p1);
+    internal static extern ATL.CStringT* StringAppend(ATL.CStringT* p0, ATL.CSimpleStringT* p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int StringCompareNoCase(ATL.az* p0, char* p1);
+    internal static extern int StringCompareNoCase(ATL.CStringT* p0, char* p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringConstruct(ATL.az* p0, ATL.az* p1);
+    internal static extern ATL.CStringT* StringConstruct(ATL.CStringT* p0, ATL.CStringT* p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringAppend(ATL.az* p0, char* p1);
+    internal static extern ATL.CStringT* StringAppend(ATL.CStringT* p0, char* p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringAppend(ATL.az* p0,
+    internal static extern ATL.CStringT* StringAppend(ATL.CStringT* p0,
                         [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern void StringReleaseBuffer(ATL.ba* p0, int p1);
+    internal static extern void StringReleaseBuffer(ATL.CSimpleStringT* p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool StringIsEmpty(ATL.ba* p0);
+    internal static extern bool StringIsEmpty(ATL.CSimpleStringT* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern char* StringGetString(ATL.ba* p0);
+    internal static extern char* StringGetString(ATL.CSimpleStringT* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -217,7 +217,7 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringAssign(ATL.az* p0, ATL.az* p1);
+    internal static extern ATL.CStringT* StringAssign(ATL.CStringT* p0, ATL.CStringT* p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -229,45 +229,45 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern void StringSetAt(ATL.ba /* ATL::CSimpleStringT<System::Char16,0>*/* p0, int p1,
+    internal static extern void StringSetAt(ATL.CSimpleStringT /* ATL::CSimpleStringT<System::Char16,0>*/* p0, int p1,
         [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char p2);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)]
-    internal static extern char StringCharAt(ATL.ba /* ATL::CSimpleStringT<System::Char16,0>*/* p0, int p1);
+    internal static extern char StringCharAt(ATL.CSimpleStringT /* ATL::CSimpleStringT<System::Char16,0>*/* p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringMakeUpper(ATL.az* p0);
+    internal static extern ATL.CStringT* StringMakeUpper(ATL.CStringT* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringConstruct(ATL.az* p0);
+    internal static extern ATL.CStringT* StringConstruct(ATL.CStringT* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern void StringEmpty(ATL.ba /* ATL::CSimpleStringT<System::Char16,0>*/* p0);
+    internal static extern void StringEmpty(ATL.CSimpleStringT /* ATL::CSimpleStringT<System::Char16,0>*/* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int StringGetLength(ATL.ba /* ATL::CSimpleStringT<System::Char16,0>*/* p0);
+    internal static extern int StringGetLength(ATL.CSimpleStringT /* ATL::CSimpleStringT<System::Char16,0>*/* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern char* StringGetBuffer(ATL.ba /* ATL::CSimpleStringT<System::Char16,0>*/* p0, int p1);
+    internal static extern char* StringGetBuffer(ATL.CSimpleStringT /* ATL::CSimpleStringT<System::Char16,0>*/* p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", EntryPoint = "StringAssignText", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringAssign(ATL.az* p0, char* p1);
+    internal static extern ATL.CStringT* StringAssign(ATL.CStringT* p0, char* p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringConstruct(ATL.az* p0, char* p1);
+    internal static extern ATL.CStringT* StringConstruct(ATL.CStringT* p0, char* p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern void StringDestruct(ATL.az* p0);
+    internal static extern void StringDestruct(ATL.CStringT* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -312,15 +312,15 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern void StringConcatenate(ATL.ba /* ATL::CSimpleStringT<System::Char16,0>*/* p0, char* p1, int p2, char* p3, int p4);
+    internal static extern void StringConcatenate(ATL.CSimpleStringT /* ATL::CSimpleStringT<System::Char16,0>*/* p0, char* p1, int p2, char* p3, int p4);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.az* StringConstruct(ATL.az* p0, ATL.IAtlStringMgr* p1);
+    internal static extern ATL.CStringT* StringConstruct(ATL.CStringT* p0, ATL.IAtlStringMgr* p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern ATL.IAtlStringMgr* StringGetManager(ATL.az* p0);
+    internal static extern ATL.IAtlStringMgr* StringGetManager(ATL.CStringT* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -360,7 +360,7 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int StringFind(ATL.az /* ATL::CStringT<System::Char16,class StrTraitMFC_DLL<System::Char16,class ATL::ChTraitsCRT<System::Char16> > >*/* p0, char* p1, int p2);
+    internal static extern int StringFind(ATL.CStringT /* ATL::CStringT<System::Char16,class StrTraitMFC_DLL<System::Char16,class ATL::ChTraitsCRT<System::Char16> > >*/* p0, char* p1, int p2);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -420,7 +420,7 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int SplitString(ATL.az* p0, ATL.az* p1, int p2, CStringArray* p3);
+    internal static extern int SplitString(ATL.CStringT* p0, ATL.CStringT* p1, int p2, CStringArray* p3);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -510,7 +510,7 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int ParseInteger(ATL.az* p0);
+    internal static extern int ParseInteger(ATL.CStringT* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -533,7 +533,7 @@ namespace AcSettingSync
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern void SourceImpGetFullPath(AcDataSyncSourceImp* p0, char* p1, ATL.az* p2);
+    internal static extern void SourceImpGetFullPath(AcDataSyncSourceImp* p0, char* p1, ATL.CStringT* p2);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -567,7 +567,7 @@ namespace AcSettingSync
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern void SourceImpGetFolder(AcDataSyncSourceImp* p0, ATL.az* p1);
+    internal static extern void SourceImpGetFolder(AcDataSyncSourceImp* p0, ATL.CStringT* p1);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -663,7 +663,7 @@ namespace AcSettingSync
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void StringArraySetAtGrow(CStringArray* p0, int p1,
-                    ATL.az /* ATL::CStringT<System::Char16,class StrTraitMFC_DLL<System::Char16,class ATL::ChTraitsCRT<System::Char16> > >*/* p2);
+                    ATL.CStringT /* ATL::CStringT<System::Char16,class StrTraitMFC_DLL<System::Char16,class ATL::ChTraitsCRT<System::Char16> > >*/* p2);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -732,7 +732,7 @@ namespace AcSettingSync
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool GetTempFilePath(ATL.az* p0, ATL.az* p1);
+    internal static extern bool GetTempFilePath(ATL.CStringT* p0, ATL.CStringT* p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -748,7 +748,7 @@ namespace AcSettingSync
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern ATL.az* GetUserDataFolder(ATL.az* p0);
+    internal static extern ATL.CStringT* GetUserDataFolder(ATL.CStringT* p0);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -792,7 +792,7 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int ParseIntegerAt(ATL.az* p0, int p1, int* p2);
+    internal static extern int ParseIntegerAt(ATL.CStringT* p0, int p1, int* p2);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -873,13 +873,13 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int StringReplace(ATL.az* p0,
+    internal static extern int StringReplace(ATL.CStringT* p0,
         [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char p1,
         [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char p2);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int StringReplace(ATL.az* p0, char* p1, char* p2);
+    internal static extern int StringReplace(ATL.CStringT* p0, char* p1, char* p2);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -906,7 +906,7 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int ParseValue(ATL.az* p0);
+    internal static extern int ParseValue(ATL.CStringT* p0);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -919,7 +919,7 @@ namespace AcSettingSync
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal static extern int SplitString(ATL.az* p0, CStringArray* p1, int p2, CStringArray* p3, int p4);
+    internal static extern int SplitString(ATL.CStringT* p0, CStringArray* p1, int p2, CStringArray* p3, int p4);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -954,7 +954,7 @@ namespace AcSettingSync
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern ATL.az* GetDataSyncFolder(ATL.az* p0, AcVarLib.DataSyncFolderType p1);
+    internal static extern ATL.CStringT* GetDataSyncFolder(ATL.CStringT* p0, AcVarLib.DataSyncFolderType p1);
 
     [System.Runtime.InteropServices.DllImport("unmangled_dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -1122,19 +1122,19 @@ namespace AcSettingSync
     {
         *(int*)((byte*)pathname + 4) = 0;
         *(int*)((byte*)pathname + 8) = 0;
-        ATL.az* first = *(ATL.az**)((byte*)pathname + 12);
+        ATL.CStringT* first = *(ATL.CStringT**)((byte*)pathname + 12);
         if (first != null)
         {
             StringDestruct(first);
             delete((void*)first);
-            *(ATL.az**)((byte*)pathname + 12) = null;
+            *(ATL.CStringT**)((byte*)pathname + 12) = null;
         }
-        ATL.az* second = *(ATL.az**)((byte*)pathname + 16);
+        ATL.CStringT* second = *(ATL.CStringT**)((byte*)pathname + 16);
         if (second != null)
         {
             StringDestruct(second);
             delete((void*)second);
-            *(ATL.az**)((byte*)pathname + 16) = null;
+            *(ATL.CStringT**)((byte*)pathname + 16) = null;
         }
     }
 
@@ -1143,14 +1143,14 @@ namespace AcSettingSync
         PathnameClear(target);
         *(int*)((byte*)target + 4) = *(int*)((byte*)source + 4);
         *(int*)((byte*)target + 8) = *(int*)((byte*)source + 8);
-        if (*(ATL.az**)((byte*)source + 12) != null)
+        if (*(ATL.CStringT**)((byte*)source + 12) != null)
         {
-            ATL.az* buffer = (ATL.az*)@new(4u);
+            ATL.CStringT* buffer = (ATL.CStringT*)@new(4u);
             bool constructed = false;
-            ATL.az* copy;
+            ATL.CStringT* copy;
             try
             {
-                copy = buffer != null ? StringConstruct(buffer, *(ATL.az**)((byte*)source + 12)) : null;
+                copy = buffer != null ? StringConstruct(buffer, *(ATL.CStringT**)((byte*)source + 12)) : null;
                 constructed = true;
             }
             finally
@@ -1160,16 +1160,16 @@ namespace AcSettingSync
                     delete((void*)buffer);
                 }
             }
-            *(ATL.az**)((byte*)target + 12) = copy;
+            *(ATL.CStringT**)((byte*)target + 12) = copy;
         }
-        if (*(ATL.az**)((byte*)source + 16) != null)
+        if (*(ATL.CStringT**)((byte*)source + 16) != null)
         {
-            ATL.az* buffer = (ATL.az*)@new(4u);
+            ATL.CStringT* buffer = (ATL.CStringT*)@new(4u);
             bool constructed = false;
-            ATL.az* copy;
+            ATL.CStringT* copy;
             try
             {
-                copy = buffer != null ? StringConstruct(buffer, *(ATL.az**)((byte*)source + 16)) : null;
+                copy = buffer != null ? StringConstruct(buffer, *(ATL.CStringT**)((byte*)source + 16)) : null;
                 constructed = true;
             }
             finally
@@ -1179,7 +1179,7 @@ namespace AcSettingSync
                     delete((void*)buffer);
                 }
             }
-            *(ATL.az**)((byte*)target + 16) = copy;
+            *(ATL.CStringT**)((byte*)target + 16) = copy;
         }
         *(ushort*)((byte*)target + 24) = *(ushort*)((byte*)source + 24);
         *(int*)((byte*)target + 20) = *(int*)((byte*)source + 20);
@@ -1187,25 +1187,25 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)]
-    internal static char StringLastChar(ATL.az* text)
+    internal static char StringLastChar(ATL.CStringT* text)
     {
-        int length = StringGetLength((ATL.ba*)text);
+        int length = StringGetLength((ATL.CSimpleStringT*)text);
         if (length < 1)
         {
             return '\0';
         }
-        return StringCharAt((ATL.ba*)text, length - 1);
+        return StringCharAt((ATL.CSimpleStringT*)text, length - 1);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool StringNotEquals(ATL.az* str1, char* psz2)
+    internal static bool StringNotEquals(ATL.CStringT* str1, char* psz2)
     {
         return StringCompare(str1, psz2) != 0;
     }
 
     internal static void DeleteOwnedString(std.bb* holder)
     {
-        ATL.az* text = *(ATL.az**)holder;
+        ATL.CStringT* text = *(ATL.CStringT**)holder;
         if (text != null)
         {
             StringDestruct(text);
@@ -1257,7 +1257,7 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool IsPathValid(CAdUiPathname* pPathName, CAdUiPathname* rel_path, ATL.az* work)
+    internal static bool IsPathValid(CAdUiPathname* pPathName, CAdUiPathname* rel_path, ATL.CStringT* work)
     {
         if (rel_path == null)
         {
@@ -1286,7 +1286,7 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool IsValidOnColon(ATL.az* work)
+    internal static bool IsValidOnColon(ATL.CStringT* work)
     {
         return StringFind(work, ':', 0) == StringReverseFind(work, ':');
     }
@@ -1296,9 +1296,9 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool StringNotEquals(ATL.az* str1, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char ch2)
+    internal static bool StringNotEquals(ATL.CStringT* str1, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char ch2)
     {
-        return !(StringGetLength((ATL.ba*)str1) == 1 && StringCharAt((ATL.ba*)str1, 0) == ch2);
+        return !(StringGetLength((ATL.CSimpleStringT*)str1) == 1 && StringCharAt((ATL.CSimpleStringT*)str1, 0) == ch2);
     }
 
     internal static int RegistryIsOpen(CAdUiRegistryAccess* registry)
@@ -1316,19 +1316,19 @@ namespace AcSettingSync
         }
     }
 
-    internal static int RegistryWriteString(CAdUiRegistryWriteAccess* registry, ATL.az* sValueName, ATL.az* sValue)
+    internal static int RegistryWriteString(CAdUiRegistryWriteAccess* registry, ATL.CStringT* sValueName, ATL.CStringT* sValue)
     {
-        return RegSetValueExW(*(HKEY__**)((byte*)registry + 4), StringGetString((ATL.ba*)sValueName), 0u, 1u, (byte*)StringGetString((ATL.ba*)sValue), (uint)(StringGetLength((ATL.ba*)sValue) * 2 + 2)) == 0 ? 1 : 0;
+        return RegSetValueExW(*(HKEY__**)((byte*)registry + 4), StringGetString((ATL.CSimpleStringT*)sValueName), 0u, 1u, (byte*)StringGetString((ATL.CSimpleStringT*)sValue), (uint)(StringGetLength((ATL.CSimpleStringT*)sValue) * 2 + 2)) == 0 ? 1 : 0;
     }
 
-    internal static int RegistryWriteBinary(CAdUiRegistryWriteAccess* registry, ATL.az* sValueName, byte* pbData, uint dwLen)
+    internal static int RegistryWriteBinary(CAdUiRegistryWriteAccess* registry, ATL.CStringT* sValueName, byte* pbData, uint dwLen)
     {
-        return RegSetValueExW(*(HKEY__**)((byte*)registry + 4), StringGetString((ATL.ba*)sValueName), 0u, 3u, pbData, dwLen) == 0 ? 1 : 0;
+        return RegSetValueExW(*(HKEY__**)((byte*)registry + 4), StringGetString((ATL.CSimpleStringT*)sValueName), 0u, 3u, pbData, dwLen) == 0 ? 1 : 0;
     }
 
-    internal static int RegistryDeleteValue(CAdUiRegistryDeleteAccess* registry, ATL.az* sValueName)
+    internal static int RegistryDeleteValue(CAdUiRegistryDeleteAccess* registry, ATL.CStringT* sValueName)
     {
-        return RegDeleteValueW(*(HKEY__**)((byte*)registry + 4), StringGetString((ATL.ba*)sValueName)) == 0 ? 1 : 0;
+        return RegDeleteValueW(*(HKEY__**)((byte*)registry + 4), StringGetString((ATL.CSimpleStringT*)sValueName)) == 0 ? 1 : 0;
     }
 
     internal static int VolumeIsCasePreserving(CAdUiVolumeDescriptor* volume)
@@ -1346,7 +1346,7 @@ namespace AcSettingSync
         return *(int*)((byte*)volume + 36) & 1;
     }
 
-    internal static void VolumeNormalizeCase(CAdUiVolumeDescriptor* volume, ATL.az* path)
+    internal static void VolumeNormalizeCase(CAdUiVolumeDescriptor* volume, ATL.CStringT* path)
     {
         if ((*(int*)((byte*)volume + 36) & 2) == 0)
         {
@@ -1359,9 +1359,9 @@ namespace AcSettingSync
         return (*(int*)((byte*)volume + 8) & 32) == 32 ? 1 : 0;
     }
 
-    internal static ATL.az* VolumeGetName(CAdUiVolumeDescriptor* volume)
+    internal static ATL.CStringT* VolumeGetName(CAdUiVolumeDescriptor* volume)
     {
-        return *(ATL.az**)((byte*)volume + 12);
+        return *(ATL.CStringT**)((byte*)volume + 12);
     }
 
     internal static int AppInitInstance(CAcSettingSyncApp* app)
@@ -1432,17 +1432,17 @@ namespace AcSettingSync
 
     internal static char* CustomProviderGetId(CustomDataSyncProvider* provider)
     {
-        return StringGetString((ATL.ba*)((byte*)provider + 4));
+        return StringGetString((ATL.CSimpleStringT*)((byte*)provider + 4));
     }
 
     internal static char* CustomProviderGetName(CustomDataSyncProvider* provider)
     {
-        return StringGetString((ATL.ba*)((byte*)provider + 8));
+        return StringGetString((ATL.CSimpleStringT*)((byte*)provider + 8));
     }
 
     internal static char* CustomProviderGetLocalFolder(CustomDataSyncProvider* provider)
     {
-        return StringGetString((ATL.ba*)((byte*)provider + 16));
+        return StringGetString((ATL.CSimpleStringT*)((byte*)provider + 16));
     }
 
     internal static char* CustomProviderGetRootFolderPath(CustomDataSyncProvider* provider)
@@ -1644,7 +1644,7 @@ namespace AcSettingSync
 
     internal static void StringValueDestruct(std.db* value)
     {
-        StringDestruct((ATL.az*)value);
+        StringDestruct((ATL.CStringT*)value);
     }
 
     internal static void AcStringValueDestruct(std.dc* value)
@@ -1661,7 +1661,7 @@ namespace AcSettingSync
             {
                 StringSetErase(set, *(std.de._Node**)((byte*)node + 8));
                 node = *(std.de._Node**)node;
-                StringDestruct((ATL.az*)((byte*)_Rootnode + 12));
+                StringDestruct((ATL.CStringT*)((byte*)_Rootnode + 12));
                 delete((void*)_Rootnode);
                 _Rootnode = node;
             } while (*((sbyte*)node + 21) == 0);
@@ -1678,9 +1678,9 @@ namespace AcSettingSync
         delete(*(void**)((byte*)holder + 4));
     }
 
-    internal static ATL.az* StringSetNodeKey(std.de._Node* _Pnode)
+    internal static ATL.CStringT* StringSetNodeKey(std.de._Node* _Pnode)
     {
-        return (ATL.az*)((byte*)_Pnode + 12);
+        return (ATL.CStringT*)((byte*)_Pnode + 12);
     }
 
     internal static std.co* StringSetIteratorConstruct(std.co* iterator)
@@ -1865,12 +1865,12 @@ namespace AcSettingSync
 
     internal static void StringSetDestroyValue(std.dd* _Alval, std.cx* _Pdest)
     {
-        StringDestruct((ATL.az*)_Pdest);
+        StringDestruct((ATL.CStringT*)_Pdest);
     }
 
-    internal static ATL.az* StringSetValueAsString(std.cx* _Val)
+    internal static ATL.CStringT* StringSetValueAsString(std.cx* _Val)
     {
-        return (ATL.az*)_Val;
+        return (ATL.CStringT*)_Val;
     }
 
     internal static AcString* AcStringSetValueAsString(std.da* _Val)
@@ -1930,14 +1930,14 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool StringLessCompare(std.cq* comparer, ATL.az* _Left, ATL.az* _Right)
+    internal static bool StringLessCompare(std.cq* comparer, ATL.CStringT* _Left, ATL.CStringT* _Right)
     {
-        return StringCompare(_Left, StringGetString((ATL.ba*)_Right)) < 0;
+        return StringCompare(_Left, StringGetString((ATL.CSimpleStringT*)_Right)) < 0;
     }
 
-    internal static AcString* AcStringConstruct(AcString* target, ATL.az* csw)
+    internal static AcString* AcStringConstruct(AcString* target, ATL.CStringT* csw)
     {
-        char* text = StringGetString((ATL.ba*)csw);
+        char* text = StringGetString((ATL.CSimpleStringT*)csw);
         *(sbyte*)target = 0;
         *((sbyte*)target + 1) = 0;
         *(short*)((byte*)target + 2) = 0;
@@ -1948,7 +1948,7 @@ namespace AcSettingSync
 
     internal static void SettingImpSetUserSettingsPath(AcDataSyncSettingImp* setting, char* pszUserSettings)
     {
-        StringAssign((ATL.az*)((byte*)GetFileSettingImp(*(AcDataSyncFileSetting**)((byte*)setting + 24)) + 48), pszUserSettings);
+        StringAssign((ATL.CStringT*)((byte*)GetFileSettingImp(*(AcDataSyncFileSetting**)((byte*)setting + 24)) + 48), pszUserSettings);
     }
 
     internal static AcDataSyncFileSettingImp* SettingImpGetFileSettingImp(AcDataSyncSettingImp* setting)
@@ -2221,7 +2221,7 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ControllerLoadConfiguration(DataSyncController* controller, ATL.az* sConfigFilePath)
+    internal static bool ControllerLoadConfiguration(DataSyncController* controller, ATL.CStringT* sConfigFilePath)
     {
         AcDataSynchronizer* synchronizer = ControllerGetSynchronizer(controller);
         if (synchronizer == null)
@@ -2324,13 +2324,13 @@ namespace AcSettingSync
 
     internal static DataSyncError* DataSyncErrorConstruct(DataSyncError* error, char* pszSettingId)
     {
-        StringConstruct((ATL.az*)error, pszSettingId);
+        StringConstruct((ATL.CStringT*)error, pszSettingId);
         return error;
     }
 
     internal static char* DataSyncErrorGetSettingId(DataSyncError* error)
     {
-        return StringGetString((ATL.ba*)error);
+        return StringGetString((ATL.CSimpleStringT*)error);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2340,7 +2340,7 @@ namespace AcSettingSync
         {
             return false;
         }
-        return PathFileExistsW(StringGetString((ATL.ba*)((byte*)synchronizer + 20))) != 0;
+        return PathFileExistsW(StringGetString((ATL.CSimpleStringT*)((byte*)synchronizer + 20))) != 0;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2353,8 +2353,8 @@ namespace AcSettingSync
             delete((void*)setting);
             *(AcDataSyncSetting**)((byte*)synchronizer + 40) = null;
         }
-        StringEmpty((ATL.ba*)((byte*)synchronizer + 12));
-        StringEmpty((ATL.ba*)((byte*)synchronizer + 16));
+        StringEmpty((ATL.CSimpleStringT*)((byte*)synchronizer + 12));
+        StringEmpty((ATL.CSimpleStringT*)((byte*)synchronizer + 16));
         if (*(int*)((byte*)synchronizer + 32) != *(int*)hFileNull)
         {
             LogClose((DataSyncLog*)((byte*)synchronizer + 28));
@@ -2414,7 +2414,7 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProxySetUser(DataSyncManagerProxy* proxy, ATL.az* sUpi)
+    internal static bool ProxySetUser(DataSyncManagerProxy* proxy, ATL.CStringT* sUpi)
     {
         AdDataSyncProvider* provider = ControllerGetProvider(GetController());
         if (provider != null)
@@ -2473,29 +2473,29 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProxyIsSettingSynced(DataSyncManagerProxy* proxy, ATL.az* sSettingId)
+    internal static bool ProxyIsSettingSynced(DataSyncManagerProxy* proxy, ATL.CStringT* sSettingId)
     {
-        return ControllerIsSynced(GetController(), StringGetString((ATL.ba*)sSettingId));
+        return ControllerIsSynced(GetController(), StringGetString((ATL.CSimpleStringT*)sSettingId));
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProxyUploadSetting(DataSyncManagerProxy* proxy, ATL.az* sSettingId)
+    internal static bool ProxyUploadSetting(DataSyncManagerProxy* proxy, ATL.CStringT* sSettingId)
     {
         char* settingId = null;
-        if (!StringIsEmpty((ATL.ba*)sSettingId))
+        if (!StringIsEmpty((ATL.CSimpleStringT*)sSettingId))
         {
-            settingId = StringGetString((ATL.ba*)sSettingId);
+            settingId = StringGetString((ATL.CSimpleStringT*)sSettingId);
         }
         return ControllerUploadSettings(GetController(), settingId, true);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProxyDownloadSetting(DataSyncManagerProxy* proxy, ATL.az* sSettingId)
+    internal static bool ProxyDownloadSetting(DataSyncManagerProxy* proxy, ATL.CStringT* sSettingId)
     {
         char* settingId = null;
-        if (!StringIsEmpty((ATL.ba*)sSettingId))
+        if (!StringIsEmpty((ATL.CSimpleStringT*)sSettingId))
         {
-            settingId = StringGetString((ATL.ba*)sSettingId);
+            settingId = StringGetString((ATL.CSimpleStringT*)sSettingId);
         }
         return ControllerDownloadSettings(GetController(), settingId);
     }
@@ -2513,23 +2513,23 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProxyResetSetting(DataSyncManagerProxy* proxy, ATL.az* sSettingId)
+    internal static bool ProxyResetSetting(DataSyncManagerProxy* proxy, ATL.CStringT* sSettingId)
     {
         char* settingId = null;
-        if (!StringIsEmpty((ATL.ba*)sSettingId))
+        if (!StringIsEmpty((ATL.CSimpleStringT*)sSettingId))
         {
-            settingId = StringGetString((ATL.ba*)sSettingId);
+            settingId = StringGetString((ATL.CSimpleStringT*)sSettingId);
         }
         return ControllerResetSetting(GetController(), settingId);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProxyRemoveSetting(DataSyncManagerProxy* proxy, ATL.az* sSettingId)
+    internal static bool ProxyRemoveSetting(DataSyncManagerProxy* proxy, ATL.CStringT* sSettingId)
     {
         char* settingId = null;
-        if (!StringIsEmpty((ATL.ba*)sSettingId))
+        if (!StringIsEmpty((ATL.CSimpleStringT*)sSettingId))
         {
-            settingId = StringGetString((ATL.ba*)sSettingId);
+            settingId = StringGetString((ATL.CSimpleStringT*)sSettingId);
         }
         return ControllerRemoveSetting(GetController(), settingId);
     }
@@ -2547,9 +2547,9 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProxyGetModifier(DataSyncManagerProxy* proxy, ATL.az* sSettingId, int* nModifier)
+    internal static bool ProxyGetModifier(DataSyncManagerProxy* proxy, ATL.CStringT* sSettingId, int* nModifier)
     {
-        return ControllerGetModifier(GetController(), StringGetString((ATL.ba*)sSettingId), nModifier);
+        return ControllerGetModifier(GetController(), StringGetString((ATL.CSimpleStringT*)sSettingId), nModifier);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2559,20 +2559,20 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProxyIsSettingPending(DataSyncManagerProxy* proxy, ATL.az* sSettingId)
+    internal static bool ProxyIsSettingPending(DataSyncManagerProxy* proxy, ATL.CStringT* sSettingId)
     {
         char* settingId = null;
-        if (!StringIsEmpty((ATL.ba*)sSettingId))
+        if (!StringIsEmpty((ATL.CSimpleStringT*)sSettingId))
         {
-            settingId = StringGetString((ATL.ba*)sSettingId);
+            settingId = StringGetString((ATL.CSimpleStringT*)sSettingId);
         }
         return ControllerIsPending(GetController(), settingId);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProxyRegisterId(DataSyncManagerProxy* proxy, ATL.az* sId)
+    internal static bool ProxyRegisterId(DataSyncManagerProxy* proxy, ATL.CStringT* sId)
     {
-        if (StringIsEmpty((ATL.ba*)sId))
+        if (StringIsEmpty((ATL.CSimpleStringT*)sId))
         {
             return false;
         }
@@ -2580,9 +2580,9 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProxyUnregisterId(DataSyncManagerProxy* proxy, ATL.az* sId)
+    internal static bool ProxyUnregisterId(DataSyncManagerProxy* proxy, ATL.CStringT* sId)
     {
-        if (StringIsEmpty((ATL.ba*)sId))
+        if (StringIsEmpty((ATL.CSimpleStringT*)sId))
         {
             return false;
         }
@@ -2646,11 +2646,11 @@ namespace AcSettingSync
         return true;
     }
 
-    internal static ATL.az* StringArrayGetAt(CStringArray* array, int nIndex)
+    internal static ATL.CStringT* StringArrayGetAt(CStringArray* array, int nIndex)
     {
         if (nIndex >= 0 && nIndex < *(int*)((byte*)array + 8))
         {
-            return (ATL.az*)(*(byte**)((byte*)array + 16) + nIndex * 4);
+            return (ATL.CStringT*)(*(byte**)((byte*)array + 16) + nIndex * 4);
         }
         AfxThrowInvalidArgException();
         return null;
@@ -2690,16 +2690,16 @@ namespace AcSettingSync
         return Provider;
     }
 
-    internal static ATL.az* ProviderGetRootFolder(AdDataSyncProvider* provider)
+    internal static ATL.CStringT* ProviderGetRootFolder(AdDataSyncProvider* provider)
     {
-        ATL.az* folder = (ATL.az*)((byte*)provider + 8);
-        if (StringIsEmpty((ATL.ba*)folder))
+        ATL.CStringT* folder = (ATL.CStringT*)((byte*)provider + 8);
+        if (StringIsEmpty((ATL.CSimpleStringT*)folder))
         {
             Autodesk.SyncServices.SyncManager* manager = GetSyncManager();
             if (manager != null)
             {
-                SyncManagerGetRootFolder(manager, StringGetBuffer((ATL.ba*)folder, 260), 260);
-                StringReleaseBuffer((ATL.ba*)folder, -1);
+                SyncManagerGetRootFolder(manager, StringGetBuffer((ATL.CSimpleStringT*)folder, 260), 260);
+                StringReleaseBuffer((ATL.CSimpleStringT*)folder, -1);
             }
         }
         return folder;
@@ -2707,12 +2707,12 @@ namespace AcSettingSync
 
     internal static char* ProviderGetLocalFolder(AdDataSyncProvider* provider)
     {
-        ATL.az* folder = (ATL.az*)((byte*)provider + 16);
-        if (StringIsEmpty((ATL.ba*)folder))
+        ATL.CStringT* folder = (ATL.CStringT*)((byte*)provider + 16);
+        if (StringIsEmpty((ATL.CSimpleStringT*)folder))
         {
             ProviderMakeLocalFolder(provider, folder);
         }
-        return StringGetString((ATL.ba*)folder);
+        return StringGetString((ATL.CSimpleStringT*)folder);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2770,17 +2770,17 @@ namespace AcSettingSync
 
     internal static char* ProviderGetRootFolderPath(AdDataSyncProvider* provider)
     {
-        ATL.az* folder = (ATL.az*)((byte*)provider + 8);
-        if (StringIsEmpty((ATL.ba*)folder))
+        ATL.CStringT* folder = (ATL.CStringT*)((byte*)provider + 8);
+        if (StringIsEmpty((ATL.CSimpleStringT*)folder))
         {
             Autodesk.SyncServices.SyncManager* manager = GetSyncManager();
             if (manager != null)
             {
-                SyncManagerGetRootFolder(manager, StringGetBuffer((ATL.ba*)folder, 260), 260);
-                StringReleaseBuffer((ATL.ba*)folder, -1);
+                SyncManagerGetRootFolder(manager, StringGetBuffer((ATL.CSimpleStringT*)folder, 260), 260);
+                StringReleaseBuffer((ATL.CSimpleStringT*)folder, -1);
             }
         }
-        return StringGetString((ATL.ba*)folder);
+        return StringGetString((ATL.CSimpleStringT*)folder);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2795,7 +2795,7 @@ namespace AcSettingSync
         {
             return false;
         }
-        return SyncManagerGetFolderSize(manager, StringGetString((ATL.ba*)((byte*)provider + 32)), true, folderSize);
+        return SyncManagerGetFolderSize(manager, StringGetString((ATL.CSimpleStringT*)((byte*)provider + 32)), true, folderSize);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2829,13 +2829,13 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProviderReset(AdDataSyncProvider* provider)
     {
-        StringEmpty((ATL.ba*)((byte*)provider + 8));
-        StringEmpty((ATL.ba*)((byte*)provider + 40));
-        StringEmpty((ATL.ba*)((byte*)provider + 16));
-        StringEmpty((ATL.ba*)((byte*)provider + 20));
-        StringEmpty((ATL.ba*)((byte*)provider + 24));
-        StringEmpty((ATL.ba*)((byte*)provider + 28));
-        StringEmpty((ATL.ba*)((byte*)provider + 36));
+        StringEmpty((ATL.CSimpleStringT*)((byte*)provider + 8));
+        StringEmpty((ATL.CSimpleStringT*)((byte*)provider + 40));
+        StringEmpty((ATL.CSimpleStringT*)((byte*)provider + 16));
+        StringEmpty((ATL.CSimpleStringT*)((byte*)provider + 20));
+        StringEmpty((ATL.CSimpleStringT*)((byte*)provider + 24));
+        StringEmpty((ATL.CSimpleStringT*)((byte*)provider + 28));
+        StringEmpty((ATL.CSimpleStringT*)((byte*)provider + 36));
         *((sbyte*)provider + 44) = 0;
         *((sbyte*)provider + 45) = 0;
         return true;
@@ -2854,7 +2854,7 @@ namespace AcSettingSync
         {
             ProviderReset(provider);
             ProviderTakeSignedInUser(provider);
-            if (!ProviderMakeLocalFolder(provider, (ATL.az*)((byte*)provider + 16)))
+            if (!ProviderMakeLocalFolder(provider, (ATL.CStringT*)((byte*)provider + 16)))
             {
                 return false;
             }
@@ -2869,12 +2869,12 @@ namespace AcSettingSync
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ProviderSetUser(AdDataSyncProvider* provider, ATL.az* sUpi)
+    internal static bool ProviderSetUser(AdDataSyncProvider* provider, ATL.CStringT* sUpi)
     {
-        StringAssign((ATL.az*)((byte*)provider + 12), sUpi);
-        ATL.az* userFolder = (ATL.az*)((byte*)provider + 32);
+        StringAssign((ATL.CStringT*)((byte*)provider + 12), sUpi);
+        ATL.CStringT* userFolder = (ATL.CStringT*)((byte*)provider + 32);
         StringAssign(userFolder, SettingsFolderPrefix);
-        StringAppend(userFolder, (ATL.ba*)sUpi);
+        StringAppend(userFolder, (ATL.CSimpleStringT*)sUpi);
         return true;
     }
 

@@ -154,9 +154,9 @@ namespace AcSettingSync
     namespace ATL
     {
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 4)]
-        internal struct az { }
+        internal struct CStringT { }
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 4)]
-        internal struct ba { }
+        internal struct CSimpleStringT { }
         internal struct CRegKey { }
         internal struct IAtlStringMgr { }
     }
