@@ -31,8 +31,8 @@ namespace AcSettingSync
         *(int*)((byte*)controller + 24) = 0;
         *(int*)((byte*)controller + 28) = 0;
         *(int*)((byte*)controller + 32) = 60000;
-        *(dn**)((byte*)controller + 36) = AcStringArrayConstruct((dn*)@new(16u));
-        *(dn**)((byte*)controller + 44) = AcStringArrayConstruct((dn*)@new(16u));
+        *(AcStringArray**)((byte*)controller + 36) = AcStringArrayConstruct((AcStringArray*)@new(16u));
+        *(AcStringArray**)((byte*)controller + 44) = AcStringArrayConstruct((AcStringArray*)@new(16u));
         return controller;
     }
 
@@ -49,7 +49,7 @@ namespace AcSettingSync
         AdDataSyncProvider* provider = *(AdDataSyncProvider**)controller;
         if (provider != null)
         {
-            cm* reactors = (cm*)((byte*)provider + 48);
+            ReactorArray* reactors = (ReactorArray*)((byte*)provider + 48);
             for (int index = *(int*)((byte*)reactors + 8) - 1; index >= 0; index--)
             {
                 if (*(*(DataSyncProviderReactor***)reactors + index) == reactor)
@@ -59,8 +59,8 @@ namespace AcSettingSync
             }
         }
         delete((void*)reactor);
-        AcStringArrayDestruct(*(dn**)((byte*)controller + 36));
-        AcStringArrayDestruct(*(dn**)((byte*)controller + 44));
+        AcStringArrayDestruct(*(AcStringArray**)((byte*)controller + 36));
+        AcStringArrayDestruct(*(AcStringArray**)((byte*)controller + 44));
     }
 
     internal static AcDataSynchronizer* ControllerGetSynchronizer(DataSyncController* controller)
@@ -125,7 +125,7 @@ namespace AcSettingSync
     internal static void ControllerAddProviderReactor(DataSyncController* controller, IAcDataSyncProvider* provider)
     {
         DataSyncProviderReactor* reactor = *(DataSyncProviderReactor**)((byte*)controller + 16);
-        dm* reactors = (dm*)((byte*)provider + 48);
+        ItemSettingArray* reactors = (ItemSettingArray*)((byte*)provider + 48);
         ItemSettingArrayInsertAt(reactors, ItemSettingArrayCount(reactors), (AcDataSyncItemSetting**)&reactor);
     }
 
@@ -156,7 +156,7 @@ namespace AcSettingSync
 
     internal static void ControllerAddPendingSetting(DataSyncController* controller, char* pszSettingId)
     {
-        dn* pending = *(dn**)((byte*)controller + 36);
+        AcStringArray* pending = *(AcStringArray**)((byte*)controller + 36);
         if (pszSettingId == null || *pszSettingId == '\0' || AcStringArrayFind(pending, pszSettingId) >= 0)
         {
             return;
@@ -180,7 +180,7 @@ namespace AcSettingSync
 
     internal static void ControllerRemovePendingSetting(DataSyncController* controller, char* pszSettingId)
     {
-        dn* pending = *(dn**)((byte*)controller + 36);
+        AcStringArray* pending = *(AcStringArray**)((byte*)controller + 36);
         int index = pszSettingId == null ? -1 : AcStringArrayFind(pending, pszSettingId);
         if (index >= 0)
         {
@@ -196,7 +196,7 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ControllerIsPending(DataSyncController* controller, char* pszSettingId)
     {
-        dn* pending = *(dn**)((byte*)controller + 36);
+        AcStringArray* pending = *(AcStringArray**)((byte*)controller + 36);
         if (pszSettingId == null)
         {
             return *(int*)((byte*)pending + 8) > 0;
@@ -207,7 +207,7 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ControllerRegisterId(DataSyncController* controller, ATL.CStringT* sId)
     {
-        dn* registered = *(dn**)((byte*)controller + 44);
+        AcStringArray* registered = *(AcStringArray**)((byte*)controller + 44);
         if (AcStringArrayFind(registered, StringGetString((ATL.CSimpleStringT*)sId)) < 0)
         {
             AcString id;
@@ -227,7 +227,7 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ControllerUnregisterId(DataSyncController* controller, ATL.CStringT* sId)
     {
-        dn* registered = *(dn**)((byte*)controller + 44);
+        AcStringArray* registered = *(AcStringArray**)((byte*)controller + 44);
         int index = AcStringArrayFind(registered, StringGetString((ATL.CSimpleStringT*)sId));
         if (index < 0)
         {
@@ -240,7 +240,7 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ControllerIsSynced(DataSyncController* controller, char* pszSettingId)
     {
-        return AcStringArrayFind(*(dn**)((byte*)controller + 44), pszSettingId) >= 0 && !ControllerIsPending(controller, pszSettingId);
+        return AcStringArrayFind(*(AcStringArray**)((byte*)controller + 44), pszSettingId) >= 0 && !ControllerIsPending(controller, pszSettingId);
     }
 
     /// <summary>Idle processing: uploads the pending settings once the interval has passed,
@@ -250,7 +250,7 @@ namespace AcSettingSync
         int since = *(int*)((byte*)controller + 28);
         if (since != 0 && (uint)((int)GetTickCount() - since) >= (uint)*(int*)((byte*)controller + 32))
         {
-            dn* pending = *(dn**)((byte*)controller + 36);
+            AcStringArray* pending = *(AcStringArray**)((byte*)controller + 36);
             for (int index = 0; index < *(int*)((byte*)pending + 8); index++)
             {
                 ControllerUploadSettings(controller, AcStringGetPointer((AcString*)(*(byte**)pending + index * 8)), true);
@@ -268,14 +268,14 @@ namespace AcSettingSync
         }
     }
 
-    internal static dn* AcStringArrayConstruct(dn* array)
+    internal static AcStringArray* AcStringArrayConstruct(AcStringArray* array)
     {
         *(void**)array = null;
         *(long*)((byte*)array + 8) = 0L;
         return array;
     }
 
-    internal static void AcStringArrayDestruct(dn* array)
+    internal static void AcStringArrayDestruct(AcStringArray* array)
     {
         AcString* data = *(AcString**)array;
         for (int index = 0; index < *(int*)((byte*)array + 12); index++)
@@ -286,7 +286,7 @@ namespace AcSettingSync
         delete((void*)array);
     }
 
-    internal static int AcStringArrayFind(dn* array, char* pszText)
+    internal static int AcStringArrayFind(AcStringArray* array, char* pszText)
     {
         for (int index = 0; index < *(int*)((byte*)array + 8); index++)
         {
@@ -298,7 +298,7 @@ namespace AcSettingSync
         return -1;
     }
 
-    internal static void AcStringArrayRemoveAt(dn* array, int index)
+    internal static void AcStringArrayRemoveAt(AcStringArray* array, int index)
     {
         AcString* data = *(AcString**)array;
         int count = *(int*)((byte*)array + 8) - 1;
@@ -321,7 +321,7 @@ namespace AcSettingSync
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ProxySendRegisteredIds(DataSyncManagerProxy* proxy)
     {
-        dn* registered = *(dn**)((byte*)GetController() + 44);
+        AcStringArray* registered = *(AcStringArray**)((byte*)GetController() + 44);
         CStringArray* settingIds = StringArrayConstruct((CStringArray*)@new(24u));
         try
         {
@@ -420,7 +420,7 @@ namespace AcSettingSync
 
     internal static void ProviderNotifyReactors(AdDataSyncProvider* provider, AcDataSyncProviderReactor.SyncProviderEvent providerEvent)
     {
-        cm* reactors = (cm*)((byte*)provider + 48);
+        ReactorArray* reactors = (ReactorArray*)((byte*)provider + 48);
         for (int index = 0; index < *(int*)((byte*)reactors + 8); index++)
         {
             ReactorOnProviderEvent(*(*(DataSyncProviderReactor***)reactors + index), providerEvent);

@@ -134,7 +134,7 @@ namespace AcSettingSync
         StringConstruct(&path);
         try
         {
-            dm* items = SettingGetItems(setting);
+            ItemSettingArray* items = SettingGetItems(setting);
             for (int index = 0; index < ItemSettingArrayCount(items); index++)
             {
                 AcDataSyncItemSetting* item = *ItemSettingArrayElementAt(items, index);
@@ -143,7 +143,7 @@ namespace AcSettingSync
                     continue;
                 }
                 found = true;
-                dp* sources = ItemSettingGetSources(item);
+                SourceArray* sources = ItemSettingGetSources(item);
                 for (int sourceIndex = 0; sourceIndex < SourceArrayCount(sources); sourceIndex++)
                 {
                     SourceGetFullPath(storageFolder, *SourceArrayElementAt(sources, sourceIndex), &path);
@@ -195,7 +195,7 @@ namespace AcSettingSync
         StringConstruct(&storedPath);
         try
         {
-            dm* items = SettingGetItems(setting);
+            ItemSettingArray* items = SettingGetItems(setting);
             for (int index = 0; index < ItemSettingArrayCount(items); index++)
             {
                 AcDataSyncItemSetting* item = *ItemSettingArrayElementAt(items, index);
@@ -204,7 +204,7 @@ namespace AcSettingSync
                     continue;
                 }
                 found = true;
-                dp* sources = ItemSettingGetSources(item);
+                SourceArray* sources = ItemSettingGetSources(item);
                 for (int sourceIndex = 0; sourceIndex < SourceArrayCount(sources); sourceIndex++)
                 {
                     AcDataSyncSource* source = *SourceArrayElementAt(sources, sourceIndex);
@@ -311,7 +311,7 @@ namespace AcSettingSync
         StringConstruct(&toPath);
         try
         {
-            dm* items = SettingGetItems(pConfiguration);
+            ItemSettingArray* items = SettingGetItems(pConfiguration);
             for (int index = 0; index < ItemSettingArrayCount(items); index++)
             {
                 AcDataSyncItemSetting* item = *ItemSettingArrayElementAt(items, index);
@@ -319,7 +319,7 @@ namespace AcSettingSync
                 {
                     continue;
                 }
-                dp* sources = ItemSettingGetSources(item);
+                SourceArray* sources = ItemSettingGetSources(item);
                 for (int sourceIndex = 0; sourceIndex < SourceArrayCount(sources); sourceIndex++)
                 {
                     if (!SynchronizerCanContinue(synchronizer) || *((byte*)ControllerGetSynchronizer(GetController()) + 36) != 0)
@@ -407,11 +407,11 @@ namespace AcSettingSync
 
     internal static void SettingDestruct(AcDataSyncSetting* setting)
     {
-        dm* items = SettingGetItems(setting);
+        ItemSettingArray* items = SettingGetItems(setting);
         for (int index = 0; index < ItemSettingArrayCount(items); index++)
         {
             AcDataSyncItemSetting* item = *ItemSettingArrayElementAt(items, index);
-            dp* sources = ItemSettingGetSources(item);
+            SourceArray* sources = ItemSettingGetSources(item);
             for (int sourceIndex = 0; sourceIndex < SourceArrayCount(sources); sourceIndex++)
             {
                 AcDataSyncSource* source = *SourceArrayElementAt(sources, sourceIndex);
@@ -419,7 +419,7 @@ namespace AcSettingSync
                 StringDestruct((ATL.CStringT*)((byte*)source + 4));
                 delete((void*)source);
             }
-            ItemSettingArrayFree((dm*)sources);
+            ItemSettingArrayFree((ItemSettingArray*)sources);
             StringDestruct((ATL.CStringT*)item);
             delete((void*)item);
         }
@@ -456,7 +456,7 @@ namespace AcSettingSync
                 StringConstruct((ATL.CStringT*)((byte*)source + 4));
                 AssignAttribute((ATL.CStringT*)source, sourceElement, "Id");
                 AssignAttribute((ATL.CStringT*)((byte*)source + 4), sourceElement, "Path");
-                dm* sources = (dm*)ItemSettingGetSources(item);
+                ItemSettingArray* sources = (ItemSettingArray*)ItemSettingGetSources(item);
                 ItemSettingArrayInsertAt(sources, ItemSettingArrayCount(sources), (AcDataSyncItemSetting**)&source);
             }
             ItemSettingArrayAdd(SettingGetItems(setting), &item);
@@ -472,9 +472,9 @@ namespace AcSettingSync
         }
     }
 
-    internal static dm* SettingGetItems(AcDataSyncSetting* setting)
+    internal static ItemSettingArray* SettingGetItems(AcDataSyncSetting* setting)
     {
-        return (dm*)setting;
+        return (ItemSettingArray*)setting;
     }
 
     internal static char* ItemSettingGetId(AcDataSyncItemSetting* item)
@@ -494,9 +494,9 @@ namespace AcSettingSync
         return *((byte*)item + 5) != 0;
     }
 
-    internal static dp* ItemSettingGetSources(AcDataSyncItemSetting* item)
+    internal static SourceArray* ItemSettingGetSources(AcDataSyncItemSetting* item)
     {
-        return (dp*)((byte*)item + 8);
+        return (SourceArray*)((byte*)item + 8);
     }
 
     internal static char* DataSyncSourceGetPath(AcDataSyncSource* source)
@@ -529,7 +529,7 @@ namespace AcSettingSync
     }
 
     /// <summary>Inserts into an AcArray of pointers, growing it by its capacity.</summary>
-    internal static void ItemSettingArrayInsertAt(dm* array, int index, AcDataSyncItemSetting** value)
+    internal static void ItemSettingArrayInsertAt(ItemSettingArray* array, int index, AcDataSyncItemSetting** value)
     {
         AcDataSyncItemSetting* element = *value;
         int count = *(int*)((byte*)array + 8);
@@ -557,7 +557,7 @@ namespace AcSettingSync
     }
 
     /// <summary>Inserts into an AcArray of AcStrings, growing it by its capacity.</summary>
-    internal static void AcStringArrayInsertAt(dn* array, int index, AcString* value)
+    internal static void AcStringArrayInsertAt(AcStringArray* array, int index, AcString* value)
     {
         int count = *(int*)((byte*)array + 8);
         int capacity = *(int*)((byte*)array + 12);

@@ -600,7 +600,7 @@ namespace AcSettingSync
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern dm* SettingImpGetItems(AcDataSyncSettingImp* p0);
+    internal static extern ItemSettingArray* SettingImpGetItems(AcDataSyncSettingImp* p0);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -691,7 +691,7 @@ namespace AcSettingSync
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    internal static extern dx* FileSettingGetSources(AcDataSyncFileSetting* p0);
+    internal static extern FileSourceArray* FileSettingGetSources(AcDataSyncFileSetting* p0);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged 
             | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -1533,7 +1533,7 @@ namespace AcSettingSync
         return false;
     }
 
-    internal static void ReactorArrayFree(cm* array)
+    internal static void ReactorArrayFree(ReactorArray* array)
     {
         void* data = *(void**)array;
         if (data != null)
@@ -1542,7 +1542,7 @@ namespace AcSettingSync
         }
     }
 
-    internal static cm* ReactorArrayRemoveAt(cm* array, int index)
+    internal static ReactorArray* ReactorArrayRemoveAt(ReactorArray* array, int index)
     {
         int count = *(int*)((byte*)array + 8);
         if (index < count - 1)
@@ -1817,7 +1817,7 @@ namespace AcSettingSync
         return iterator;
     }
 
-    internal static void ItemSettingArrayFree(dm* array)
+    internal static void ItemSettingArrayFree(ItemSettingArray* array)
     {
         void* data = *(void**)array;
         if (data != null)
@@ -1826,34 +1826,34 @@ namespace AcSettingSync
         }
     }
 
-    internal static AcDataSyncItemSetting** ItemSettingArrayElementAt(dm* array, int index)
+    internal static AcDataSyncItemSetting** ItemSettingArrayElementAt(ItemSettingArray* array, int index)
     {
         return *(AcDataSyncItemSetting***)array + index;
     }
 
-    internal static int ItemSettingArrayAdd(dm* array, AcDataSyncItemSetting** value)
+    internal static int ItemSettingArrayAdd(ItemSettingArray* array, AcDataSyncItemSetting** value)
     {
         ItemSettingArrayInsertAt(array, *(int*)((byte*)array + 8), value);
         return *(int*)((byte*)array + 8) - 1;
     }
 
-    internal static int ItemSettingArrayCount(dm* array)
+    internal static int ItemSettingArrayCount(ItemSettingArray* array)
     {
         return *(int*)((byte*)array + 8);
     }
 
-    internal static int AcStringArrayAdd(dn* array, AcString* value)
+    internal static int AcStringArrayAdd(AcStringArray* array, AcString* value)
     {
         AcStringArrayInsertAt(array, *(int*)((byte*)array + 8), value);
         return *(int*)((byte*)array + 8) - 1;
     }
 
-    internal static AcDataSyncSource** SourceArrayElementAt(dp* array, int index)
+    internal static AcDataSyncSource** SourceArrayElementAt(SourceArray* array, int index)
     {
         return *(AcDataSyncSource***)array + index;
     }
 
-    internal static int SourceArrayCount(dp* array)
+    internal static int SourceArrayCount(SourceArray* array)
     {
         return *(int*)((byte*)array + 8);
     }
@@ -2199,7 +2199,7 @@ namespace AcSettingSync
         ControllerAddPendingSetting(GetController(), pszSettingId);
     }
 
-    internal static void AddPendingSetting(dn* sIds)
+    internal static void AddPendingSetting(AcStringArray* sIds)
     {
         int count = *(int*)((byte*)sIds + 8);
         if (count > 0)
@@ -2258,7 +2258,7 @@ namespace AcSettingSync
         }
     }
 
-    internal static void SynchronizerArrayFree(dw* array)
+    internal static void SynchronizerArrayFree(SynchronizerArray* array)
     {
         void* data = *(void**)array;
         if (data != null)
@@ -2267,7 +2267,7 @@ namespace AcSettingSync
         }
     }
 
-    internal static dw* SynchronizerArrayRemoveAt(dw* array, int index)
+    internal static SynchronizerArray* SynchronizerArrayRemoveAt(SynchronizerArray* array, int index)
     {
         int count = *(int*)((byte*)array + 8);
         if (index < count - 1)
@@ -2289,7 +2289,7 @@ namespace AcSettingSync
         return array;
     }
 
-    internal static void PointerArrayFree(dv* array)
+    internal static void PointerArrayFree(PointerArray* array)
     {
         void* data = *(void**)array;
         if (data != null)

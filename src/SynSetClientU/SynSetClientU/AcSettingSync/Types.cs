@@ -38,7 +38,7 @@ namespace AcSettingSync
     [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 32)]
     internal struct CFileStatus { }
     internal struct CFrameWnd { }
-    internal struct cm { }
+    internal struct ReactorArray { }
     internal struct CRuntimeClass { }
     internal struct CStdioFile { }
     internal struct CStringArray { }
@@ -49,12 +49,12 @@ namespace AcSettingSync
     internal struct DataSyncError { }
     internal struct DataSyncManagerProxy { }
     internal struct DataSyncProviderReactor { }
-    internal struct dm { }
-    internal struct dn { }
-    internal struct dp { }
-    internal struct dv { }
-    internal struct dw { }
-    internal struct dx { }
+    internal struct ItemSettingArray { }
+    internal struct AcStringArray { }
+    internal struct SourceArray { }
+    internal struct PointerArray { }
+    internal struct SynchronizerArray { }
+    internal struct FileSourceArray { }
     internal struct fq { }
     internal struct HINSTANCE__ { }
     internal struct HKEY__ { }
