@@ -1,7 +1,7 @@
 #pragma warning disable 1591
 
 // The native types that Module1 points at. Objects of the program and of the outside
-// libraries are opaque: Module1 reaches their fields by pointer offsets (see DESIGN.md).
+// libraries are opaque: Module1 reaches their fields by pointer offsets.
 
 namespace AcSettingSync
 {
