@@ -3340,7 +3340,7 @@ namespace AcSettingSync
                         }
                         catch (System.OutOfMemoryException)
                         {
-                            System.IntPtr reallocated = System.Runtime.InteropServices.Marshal.ReAllocHGlobal(new System.IntPtr((void*)begin), new System.IntPtr((int)(*__pexit_list_size * 4 + 8)));
+                            System.IntPtr reallocated = System.Runtime.InteropServices.Marshal.ReAllocHGlobal(new System.IntPtr((void*)begin), new System.IntPtr((int)(*__pexit_list_size * 4 + 16)));
                             end = (void**)((byte*)reallocated.ToPointer() + ((byte*)end - (byte*)begin));
                             begin = (void**)reallocated.ToPointer();
                             *__pexit_list_size = *__pexit_list_size + 4;
